@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LogoClosed : MonoBehaviour
+{
+    public void TriggerLogoClosed()
+    {
+        GameManager.Instance.GetLogoManager().TriggerLogoAnimationCompleteEvent();
+    }
+}

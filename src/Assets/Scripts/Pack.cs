@@ -1,0 +1,18 @@
+using System;
+using UnityEngine;
+using System.Collections.Generic;
+
+[System.Serializable]
+public class Pack
+{
+	public bool done;
+	public bool locked;
+	public List<World> worlds = new List<World>();
+
+	public Pack(List<World> _worlds, bool _done, bool _locked)
+	{
+		worlds = _worlds;
+		done = _done;
+		locked = _locked;
+	}
+}

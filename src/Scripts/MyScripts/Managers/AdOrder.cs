@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class AdOrder
+{
+	public int order;
+	public SuportedAdsSKDs advertiser;
+}

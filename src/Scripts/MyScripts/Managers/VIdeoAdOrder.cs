@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class VIdeoAdOrder {
+
+	public int order;
+	public SuportedVIdeoAdsSKDs advertiser;
+}
