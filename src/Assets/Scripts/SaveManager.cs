@@ -135,7 +135,7 @@ public class SaveManager : ISave<SavedPacks>,ISave<SavedProperties>
         binForm.Binder = new VersionDeserializationBinder();
         SavedProperties savedItems = new SavedProperties();
         savedItems = binForm.Deserialize(memStream) as SavedProperties;
-        TriggerLoadingDoneEvent(LoadMessages.SUCCESS);
+        TriggerLoadingDoneEvent(LoadMessages.NoError);
         return savedItems;
     }
     public SavedPacks DeserializePropertiesPacks(string content)
@@ -147,7 +147,7 @@ public class SaveManager : ISave<SavedPacks>,ISave<SavedProperties>
         binForm.Binder = new VersionDeserializationBinder();
         SavedPacks savedItems = new SavedPacks();
         savedItems = binForm.Deserialize(memStream) as SavedPacks;
-        TriggerLoadingDoneEvent(LoadMessages.SUCCESS);
+        TriggerLoadingDoneEvent(LoadMessages.NoError);
         return savedItems;
     }
 }

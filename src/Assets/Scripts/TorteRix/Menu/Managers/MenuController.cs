@@ -211,7 +211,7 @@ public class MenuController : Singleton<MenuController>, IMenuController
 
         if (trigger == AnimTriggers.StartLevelSelect)
         {
-            if (GameManager.instance.GetGameStatus().showPack)
+            if (GameManager.Instance.GetGameStatus().showPack)
                 roundPlatformAnimator.SetTrigger(AnimTriggers.StartCarReverse.ToString());
             else
                 roundPlatformAnimator.SetTrigger(AnimTriggers.StartCarReverse0.ToString());
