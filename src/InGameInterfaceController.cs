@@ -1,9 +1,9 @@
 using UnityEngine;
 
-// The in-game interface ("InGameInterface(Clone)", loaded by LevelController): it holds the
-// interface's parts that other scripts use (set in the prefab), loads popups and scenes for its
-// view (InGameInterfaceView, added here when the prefab lacks it) and enables the view again
-// when a popup loaded over it closes.
+// The in-game interface ("InGameInterface(Clone)", loaded by LevelController) and the game over
+// interface: it holds the interface's parts that other scripts use (set in the prefab), loads popups
+// and scenes for its view (InGameInterfaceView or GameOverView; an InGameInterfaceView is added when
+// the prefab has none) and enables the view again when a popup loaded over it closes.
 public class InGameInterfaceController : MonoBehaviour
 {
     // The three transform buttons, their icons and their lights (PlayerInputView).
@@ -26,12 +26,12 @@ public class InGameInterfaceController : MonoBehaviour
     // The frame that marks the remote's selected transform button.
     public Transform SelectItem;
 
-    InGameInterfaceView view;
+    GenericInterfaceView view;
     ILoader loader;
 
     void Start()
     {
-        view = GetComponent<InGameInterfaceView>();
+        view = GetComponent<GenericInterfaceView>();
         if (view == null)
         {
             view = gameObject.AddComponent<InGameInterfaceView>();
@@ -65,7 +65,7 @@ public class InGameInterfaceController : MonoBehaviour
     {
         if (view == null)
         {
-            view = GetComponent<InGameInterfaceView>();
+            view = GetComponent<GenericInterfaceView>();
         }
         if (view != null)
         {

@@ -197,6 +197,7 @@ public class InGameInterfaceView : GenericInterfaceView
 	{
 		DebugMessages.Write ("EnableGenericInterfaceView" + gameObject.name);
 		GenericCar.onLifeChanged -= UpdateLife;
+		playerController.onObjectColected -= UpdateColectables;
 		LevelController.onCarScriptChanged -= CarScriptChanged;
 		base.DisableGenericInterfaceView ();
 	}

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: Animator (records parameters; no controller, so the state changes only through Play) and legacy Animation.
+// Stand-in for Unity's engine: Animator (records parameters; no controller, so the state changes only through Play or CrossFade) and legacy Animation.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -40,6 +40,8 @@ namespace UnityEngine
         private float stateStartTime;
         private float stateStartNormalized;
         private float currentSpeed = 1f;
+        private string nextState;
+        private float transitionEnd;
 
         // Every trigger set, in order, for tests.
         [System.NonSerialized] public readonly List<string> Triggers = new List<string>();
@@ -89,21 +91,42 @@ namespace UnityEngine
             state = stateName;
             stateStartTime = Time.time;
             stateStartNormalized = normalizedTime;
+            nextState = null;
+        }
+
+        // A transition from the current state to stateName for transitionDuration seconds (scaled time):
+        // meanwhile IsInTransition is true and the next state is stateName; then stateName is the current state.
+        // What a controller's transition does; tests use it, since there are no controller assets.
+        public void CrossFade(string stateName, float transitionDuration, int layer = -1)
+        {
+            if (stateName.StartsWith("Base Layer."))
+                stateName = stateName.Substring("Base Layer.".Length);
+            nextState = stateName;
+            transitionEnd = Time.time + transitionDuration;
+        }
+
+        private void EndTransition()
+        {
+            if (nextState != null && Time.time >= transitionEnd)
+                Play(nextState);
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
+            EndTransition();
             return new AnimatorStateInfo(state, CurrentNormalizedTime(), StateLength);
         }
 
         public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo(null, 0f, 0f);
+            EndTransition();
+            return new AnimatorStateInfo(nextState, 0f, nextState == null ? 0f : StateLength);
         }
 
         public bool IsInTransition(int layerIndex)
         {
-            return false;
+            EndTransition();
+            return nextState != null;
         }
 
         private float CurrentNormalizedTime()

@@ -82,6 +82,12 @@ namespace UnityEngine
                 Input.held.Remove(key);
         }
 
+        // The GUI.Button with this text is pressed in the next frame's OnGUI.
+        public static void PressGUIButton(string text)
+        {
+            GUI.pressed = text;
+        }
+
         // Mouse position and left button (held while true) from the next frame.
         public static void SetMouse(Vector3 position, bool button)
         {
@@ -160,6 +166,7 @@ namespace UnityEngine
                 LoadLevel();
             Time.NewFrame();
             Input.NewFrame();
+            GUI.NewFrame();
 
             foreach (MonoBehaviour behaviour in LiveBehaviours())
             {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: Rect, Random, a fixed Screen, QualitySettings, Cursor, Handheld and an immediate-mode GUI that is never pressed.
+// Stand-in for Unity's engine: Rect, Random, a fixed Screen, QualitySettings, Cursor, Handheld and an immediate-mode GUI whose buttons only the host presses.
 namespace UnityEngine
 {
     // The static state of the classes below, put back by Host.Reset.
@@ -10,6 +10,7 @@ namespace UnityEngine
             Screen.sleepTimeout = SleepTimeout.SystemSetting;
             QualitySettings.SetQualityLevel(0);
             Cursor.texture = null;
+            GUI.pressed = GUI.current = null;
         }
     }
 
@@ -132,9 +133,19 @@ namespace UnityEngine
 
     public static class GUI
     {
+        internal static string pressed;  // for the next frame only (Host.PressGUIButton)
+        internal static string current;
+
+        internal static void NewFrame()
+        {
+            current = pressed;
+            pressed = null;
+        }
+
+        // True in the frame the host pressed the button with this text.
         public static bool Button(Rect position, string text)
         {
-            return false;
+            return text == current;
         }
 
         public static void Label(Rect position, string text)

@@ -106,8 +106,9 @@ namespace UnityEngine
         public bool isKinematic;
         public bool useGravity = true;
 
-        public void AddTorque(Vector3 torque) { }
-        public void AddTorque(float x, float y, float z) { }
+        // No inertia tensor: angularVelocity changes by torque x fixedDeltaTime / mass.
+        public void AddTorque(Vector3 torque) { angularVelocity += torque * (Time.fixedDeltaTime / mass); }
+        public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z)); }
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier) { }
     }
 

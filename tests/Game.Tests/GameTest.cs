@@ -18,6 +18,9 @@ public abstract class GameTest : IDisposable
         GameManager.canExit = true;
         GameManager.buttonIndex = 0;
         GameManager.boxButtonList.Clear();
+        GameManager.useSlowMotion = false;
+        GameManager.useCameraMotion = false;
+        PlayerInputView.currentTransformTaste = 1;
     }
 
     public void Dispose()
@@ -42,5 +45,185 @@ public abstract class GameTest : IDisposable
         game.AddComponent<AdvertisementManager>();
         Host.Step(frames);
         return manager;
+    }
+
+    #region Level scene
+
+    // A child named name under parent (made before any component is added, as prefabs need).
+    protected static GameObject Child(GameObject parent, string name)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        return child;
+    }
+
+    // What a level scene ("Pack{p}_World{w}_Level{l}") holds for LevelController and the truck, and the prefabs the level loads:
+    // "Interfaces/InGameInterface" (the HUD), "Interfaces/TimeCounter" (the 3-2-1 count, which ends in its "Done" state 3 s after
+    // it shows) and the remote's hand (GameManager.joyHandPre, set once Boot has made the GameManager). Coins are named and tagged "Coins".
+    protected static GameObject BuildLevel(int coins = 3)
+    {
+        AddInGameInterfacePrefab();
+        GameObject counter = Host.NewPrefab("Interfaces/TimeCounter");
+        counter.AddComponent<Animator>();
+        counter.AddComponent<CountdownStandIn>();
+        foreach (string dust in new[] { "WheelDustDesert", "WheelDustForest", "WheelDustVulcan" })
+            Host.NewPrefab("Particles/" + dust).AddComponent<ParticleSystem>();
+
+        new GameObject("Desert");
+        GameObject truck = new GameObject("Truck");
+        truck.tag = "Player";
+        GameObject body = Child(truck, "Body");
+        for (int i = 0; i < 4; i++)
+            Child(body, "Body_Transformation0" + i).AddComponent<Animator>();
+        foreach (string side in new[] { "FL", "FR", "BL", "BR" })
+        {
+            GameObject suspension = Child(body, "Truck_Suspension_" + side);
+            suspension.AddComponent<Animation>();
+            suspension.AddComponent<Animator>();
+        }
+        GameObject wheels = Child(truck, "Wheels");
+        GameObject colliders = Child(truck, "WheelColliders");
+        IntitializeWheels wheelParts = truck.AddComponent<IntitializeWheels>();
+        wheelParts.wheelsParent = wheels.transform;
+        foreach (string side in new[] { "FL", "FR", "RL", "RR" })
+        {
+            Transform wheel = Child(wheels, "Wheel_" + side).transform;
+            WheelCollider wheelCollider = Child(colliders, "WheelCollider_" + side).AddComponent<WheelCollider>();
+            typeof(IntitializeWheels).GetField("wheels" + side).SetValue(wheelParts, wheel);
+            typeof(IntitializeWheels).GetField("wheels" + side + "Collider").SetValue(wheelParts, wheelCollider);
+        }
+        Child(truck, "LookAt").transform.localPosition = new Vector3(0f, 1f, 0f);
+        Child(truck, "CenterOfMass");
+        Child(truck, "FindTargetGun");
+        Child(truck, "FindTargetDrill");
+        foreach (string holder in new[] { "RayCastDamageDestination", "BodyCollider" })
+        {
+            GameObject parts = Child(truck, holder);
+            foreach (string form in new[] { "Normal", "Gun", "Drill", "Helicopter" })
+                Child(parts, holder + "_" + form);
+        }
+        truck.AddComponent<Rigidbody>();
+
+        GameObject holderGo = new GameObject("MainCameraHolder");
+        GameObject mainCamera = Child(holderGo, "Main Camera");
+        mainCamera.AddComponent<Camera>();
+        Child(holderGo, "ObjForRaycastCamera");
+        holderGo.AddComponent<Animator>();
+        InGameCameraManager cameraManager = holderGo.AddComponent<InGameCameraManager>();
+        cameraManager.target = truck.transform;
+        cameraManager.cameraRef = mainCamera.transform;
+        cameraManager.cameraHolder = holderGo.transform;
+        cameraManager.FieldOfView = new float[] { 60f, 60f, 60f, 60f };
+        cameraManager.MinDistance = new float[] { 8f, 8f, 8f, 8f };
+        cameraManager.MaxDistance = new float[] { 12f, 12f, 12f, 12f };
+        cameraManager.MinHeight = new float[] { 2f, 2f, 2f, 2f };
+        cameraManager.MaxHeight = new float[] { 3f, 3f, 3f, 3f };
+        cameraManager.MinXpoz = new float[] { 0f, 0f, 0f, 0f };
+        cameraManager.MaxXpoz = new float[] { 1f, 1f, 1f, 1f };
+        cameraManager.MinRotation = new Vector3[] { Vector3.zero, Vector3.zero, Vector3.zero, Vector3.zero };
+        cameraManager.MaxRotation = new Vector3[] { Vector3.zero, Vector3.zero, Vector3.zero, Vector3.zero };
+
+        for (int i = 0; i < coins; i++)
+        {
+            GameObject coin = new GameObject("Coins");
+            coin.tag = "Coins";
+            coin.transform.position = new Vector3(0f, 1f, 10f * (i + 1));
+            coin.AddComponent<BoxCollider>().isTrigger = true;
+        }
+        GameObject finish = new GameObject("Finish");
+        finish.tag = "Finish";
+        finish.AddComponent<BoxCollider>().isTrigger = true;
+
+        new GameObject("LevelController").AddComponent<LevelController>();
+        return truck;
+    }
+
+    // Boots the game with a level scene open (as when the level scene itself is started: GameManager finds no
+    // title screen to show and says the interface has loaded), with the remote's hand prefab set.
+    // The level is GameStatus's current one (0, 0, 0 unless setLevel changes it), named as the level select names it.
+    protected static GameManager BootInLevel(int frames = 40, Action<GameStatus> setLevel = null)
+    {
+        GameManager game = Boot(1);
+        game.joyHandPre = Host.NewPrefab("JoyHand");
+        if (setLevel != null)
+            setLevel(game.GetGameStatus());
+        CurrentLevelProperties level = game.GetGameStatus().GetCurretnLevelProperties();
+        GameStatus.currentLevel = "Pack" + level.currentPack + "_World" + level.currentWorld + "_Level" + level.currentLevel;
+        BuildLevel();
+        Host.Step(frames - 1);
+        return game;
+    }
+
+    static void AddInGameInterfacePrefab()
+    {
+        GameObject hud = Host.NewPrefab("Interfaces/InGameInterface");
+        foreach (string text in new[] { "HealthText", "CoinsText", "TimeText", "XPText", "LevelNameText" })
+            Child(hud, text).AddComponent<TextMesh>();
+        Child(hud, "Health_Bar");
+        foreach (AllButtons button in new[] { AllButtons.MenuButton_InGameInterface, AllButtons.AccelerationButton_InGameInterface,
+            AllButtons.BrakeButton_InGameInterface, AllButtons.BackButton_InGameInterface, AllButtons.FrontButton_InGameInterface,
+            AllButtons.FireButton_InGameInterface })
+            Child(hud, button.ToString()).AddComponent<BoxCollider>();
+        GameObject transformButtons = Child(hud, "TransformButtons");
+        GameObject[] buttons = new GameObject[3];
+        GameObject[] icons = new GameObject[3];
+        GameObject[] lights = new GameObject[3];
+        string[] forms = { "Gun", "Drill", "Helicopter" };
+        for (int i = 0; i < 3; i++)
+        {
+            buttons[i] = Child(transformButtons, forms[i] + "Button");
+            icons[i] = Child(buttons[i], forms[i] + "Icon");
+            lights[i] = Child(buttons[i], forms[i] + "Light");
+            icons[i].AddComponent<SpriteRenderer>();
+            lights[i].AddComponent<SpriteRenderer>();
+            buttons[i].AddComponent<BoxCollider>();
+            buttons[i].AddComponent<ScaleTransformButton>().enabled = false;
+        }
+        GameObject fireIcon = Child(hud, "FireButtonIcon");
+        GameObject damage = Child(hud, "DamageIndicator");
+        GameObject select = Child(hud, "SelectItem");
+        GameObject left = Child(hud, "LeftArrow");
+        GameObject right = Child(hud, "RightArrow");
+        InGameInterfaceController controller = hud.AddComponent<InGameInterfaceController>();
+        controller.buttons = buttons;
+        controller.buttonIcons = icons;
+        controller.lightIcons = lights;
+        controller.buttonSprites = NamedSprites("Gun", "Drill", "Helicopter", "Truck");
+        controller.lightSprites = NamedSprites("Gun", "Drill", "Helicopter", "Truck");
+        controller.fireButtonIcon = fireIcon.AddComponent<SpriteRenderer>();
+        controller.fireIcon = NamedSprites("Fire")[0];
+        controller.chopperIcon = NamedSprites("Chopper")[0];
+        controller.leftArrow = left;
+        controller.rightArrow = right;
+        controller.damageIndicator = damage;
+        damage.SetActive(false);
+        controller.SelectItem = select.transform;
+        controller.accButton = hud.transform.Find(AllButtons.AccelerationButton_InGameInterface.ToString());
+        controller.fireButton = hud.transform.Find(AllButtons.FireButton_InGameInterface.ToString());
+        hud.AddComponent<InGameInterfaceView>();
+    }
+
+    static Sprite[] NamedSprites(params string[] names)
+    {
+        Sprite[] sprites = new Sprite[names.Length];
+        for (int i = 0; i < names.Length; i++)
+            sprites[i] = new Sprite { name = names[i] };
+        return sprites;
+    }
+
+    #endregion
+}
+
+// Plays the count's animator to its "Done" state 3 s (real time: the game may be paused meanwhile) after it shows, as its animation does.
+public class CountdownStandIn : MonoBehaviour
+{
+    float shownAt = -1f;
+
+    void Update()
+    {
+        if (shownAt < 0f)
+            shownAt = Time.realtimeSinceStartup;
+        else if (Time.realtimeSinceStartup >= shownAt + 3f && GetComponent<Animator>().CurrentState != "Done")
+            GetComponent<Animator>().Play("Done");
     }
 }

@@ -16,7 +16,7 @@ public class TutorialManager : MonoBehaviour
 
     void DestroyAccArrow(Keys key)
     {
-        if (key == Keys.Automatic)
+        if (key == Keys.up)
         {
             Destroy(arrowAcc);
             Singleton<LevelController>.Instance.GetPlayerInputController().onScreenControllPressed -= DestroyAccArrow;

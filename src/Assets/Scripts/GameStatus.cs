@@ -14,7 +14,7 @@ public class GameStatus {
 	public List<Pack> AllPacks = new List<Pack>();
 
 	public	bool showPack=true;
-	public bool showStory=true;
+	public bool showStory=false;
 	public GameStatus()
 	{
 
@@ -340,7 +340,7 @@ public class GameStatus {
 	public string GetSkinName(int currentSkin)
 	{
 		string szTransformedLetter = Singleton<GameManager>.Instance.GetTextmanager().GetText(TextIds.skinName_id.ToString());
-        return szTransformedLetter;
+        return szTransformedLetter + " " + (currentSkin + 1);
 	}
 
     /// <summary>

@@ -346,8 +346,13 @@ public class GenericInterfaceView : MonoBehaviour
     {
     }
 
+    // A view destroyed while enabled (its scene unloaded) is disabled first, so that it stops listening to the game.
     public virtual void OnDestroy()
     {
+        if (viewIsEnabled)
+        {
+            DisableGenericInterfaceView();
+        }
         StopWaitingForLoad();
         if (inputManager != null)
         {

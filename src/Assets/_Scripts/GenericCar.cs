@@ -37,18 +37,11 @@ public class GenericCar : MonoBehaviour, ICar
     // Where a collected coin flies to: the coins counter of the in-game interface.
     Vector3 colectablesDestination;
 
-    // In Awake, because CarScriptsManager disables the other forms at once and calls
-    // SetDamagePoint on a form when it is switched on, before its Start has run.
-    protected virtual void Awake()
+    // In Awake: CarScriptsManager switches a form on and calls its SetDamagePoint before its Start has run.
+    void Awake()
     {
         carRigidbody = GetComponent<Rigidbody>();
         centerOfMass = transform.FindChild("CenterOfMass");
-        if (centerOfMass == null)
-        {
-            centerOfMass = new GameObject("CenterOfMass").transform;
-            centerOfMass.parent = transform;
-            centerOfMass.localPosition = Vector3.zero;
-        }
     }
 
     public virtual void Start()
@@ -104,11 +97,7 @@ public class GenericCar : MonoBehaviour, ICar
 
     public void InitializePositionForColectables()
     {
-        GameObject coinsText = GameObject.Find("CoinsText");
-        if (coinsText != null)
-        {
-            colectablesDestination = coinsText.transform.position;
-        }
+        colectablesDestination = GameObject.Find("CoinsText").transform.position;
     }
 
     // Shows the damage ray ends and body colliders of one form (children named with "Normal",
@@ -122,10 +111,6 @@ public class GenericCar : MonoBehaviour, ICar
 
     static void ShowChildrenNamed(Transform holder, string part)
     {
-        if (holder == null)
-        {
-            return;
-        }
         for (int i = 0; i < holder.childCount; i++)
         {
             Transform child = holder.GetChild(i);
@@ -150,16 +135,6 @@ public class GenericCar : MonoBehaviour, ICar
             rpmIndex = upgrade.currentColor;
         }
         return new WheelCarProperties(accelerationArray[accelerationIndex], 100f, maxRPMArray[rpmIndex]);
-    }
-
-    protected CarUpgrade GetUpgrade(int car)
-    {
-        gameStatus = Singleton<GameManager>.Instance.GetGameStatus();
-        if (gameStatus == null)
-        {
-            return new CarUpgrade();
-        }
-        return gameStatus.GetCarUpgrade(car);
     }
 
     // The car runs into a pickup, a hint zone or the finish. Unity sends this to disabled
@@ -236,12 +211,6 @@ public class GenericCar : MonoBehaviour, ICar
     // Coins picked up in a quick row ring higher.
     static void PlayCoinSound()
     {
-        AudioSource coinSource = LevelController.coinsSound.audioSource;
-        if (coinSource == null)
-        {
-            return;
-        }
-
         if (LevelController.timeForColectCoins > 0.5f || LevelController.pitchForColectCoins < 1f)
         {
             LevelController.pitchForColectCoins = 1f;
@@ -252,6 +221,7 @@ public class GenericCar : MonoBehaviour, ICar
         }
         LevelController.timeForColectCoins = 0f;
 
+        AudioSource coinSource = LevelController.coinsSound.audioSource;
         coinSource.pitch = LevelController.pitchForColectCoins;
         coinSource.volume = Singleton<GameManager>.Instance.GetSoundManager().GetFxVolume();
         coinSource.Play();
@@ -269,7 +239,7 @@ public class FireTruck : WheelCar
     public override void Start()
     {
         base.Start();
-        carUpgrade = GetUpgrade(1);
+        carUpgrade = gameStatus.GetCarUpgrade(1);
         engine = UpgradedEngine(carUpgrade);
     }
 
@@ -291,7 +261,7 @@ public class Drill : WheelCar
     public override void Start()
     {
         base.Start();
-        carUpgrade = GetUpgrade(2);
+        carUpgrade = gameStatus.GetCarUpgrade(2);
         engine = UpgradedEngine(carUpgrade);
     }
 
@@ -390,38 +360,9 @@ public class DynamicObject : MonoBehaviour
 
 #region Bullet
 
-// A gun bullet: GunManager clones its disabled template and enables the clone, which flies
-// along its up axis (as BulletLaser does), hurts the first DynamicObject it meets and is gone after a while.
+// The gun's bullet template (GunManager enables each clone).
 public class Bullet : MonoBehaviour
 {
-    public float speed = 100f;
-    public float lifeTime = 1f;
-    public int damage = 100;
-
-    void Start()
-    {
-        Destroy(gameObject, lifeTime);
-    }
-
-    void Update()
-    {
-        transform.Translate(0f, speed * Time.deltaTime, 0f, Space.Self);
-    }
-
-    void OnTriggerEnter(Collider other)
-    {
-        if (!enabled)
-        {
-            return;
-        }
-
-        DynamicObject target = other.GetComponent<DynamicObject>();
-        if (target != null)
-        {
-            target.ObjectHit(damage);
-            Destroy(gameObject);
-        }
-    }
 }
 
 #endregion

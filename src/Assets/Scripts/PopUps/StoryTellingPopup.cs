@@ -187,7 +187,7 @@ public class StoryTellingPopup : GenericPopup
 
             if (Singleton<GameManager>.Instance.GetGameStatus().gameDone)
             {
-
+                Singleton<LevelController>.Instance.LoadNextGameScene();
                 DisablePopup();
             }
             GameManager.canParse = true;

@@ -101,7 +101,9 @@ public class TutorialPopup : GenericPopup
 		if (button.name == AllButtons.CloseButton_StoryPopup.ToString())
 		{	
 			ClosePopup();
+			GameManager.canParse = true;
 			Singleton<LevelController>.Instance.ResumeWithScale();
+			InGameInterfaceView.Instance.InitGameJoyHand();
 		}
 	}
 

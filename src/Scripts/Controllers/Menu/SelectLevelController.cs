@@ -1067,6 +1067,7 @@ public class SelectLevelController : GenericMenuInterfaceController
 			break;
 		case 2:
 			GameObject go = GameObject.Find("Pack_0"+currentPack);
+			if(!go.collider.enabled) break;
 			Debug.Log("button:"+go.name);
 			PerformButtonDownActions3D(go);
 			if(slidePressed)
@@ -1510,11 +1511,9 @@ public class SelectLevelController : GenericMenuInterfaceController
 				if (button.name.Contains("Level_"))
 				{
 					currentWorld--;
-					currentLevelPropetries.currentWorld--;
 					if (currentWorld < 1)
 					{
 						currentWorld = 3;
-						currentLevelPropetries.currentWorld = 3;
 					}
 					Debug.Log("currentWorld" + currentWorld);
 					WorldToLevelTransition();

@@ -127,6 +127,7 @@ public class SliderPlayerController : MonoBehaviour
 		}
 				if (button == slideButton) {
 				slidePressed = true;
+				sliderIsReleased = false;
 		}
 		}
 		else

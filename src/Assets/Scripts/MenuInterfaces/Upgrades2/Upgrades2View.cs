@@ -116,12 +116,12 @@ public class Upgrades2View : GenericMenuInterfaceView
 		if(button.name == AllButtons.CancelButton_BG.ToString()){
 
 			upgradesController.CancelUpgrade();
-			Singleton<GameManager>.Instance.GetSoundManager().AddFxSound(SoundNames.U2_ButtonSmallBuy_Click, false);
+			Singleton<GameManager>.Instance.GetSoundManager().AddFxSound(SoundNames.U2_ButtonSmallCancel_Click, false);
 		}
 
 		if(button.name == AllButtons.BuyButton_BG.ToString()){
 			
-			Singleton<GameManager>.Instance.GetSoundManager().AddFxSound(SoundNames.U2_ButtonSmallCancel_Click, false);
+			Singleton<GameManager>.Instance.GetSoundManager().AddFxSound(SoundNames.U2_ButtonSmallBuy_Click, false);
 			upgradesController.BuyUpgrade();
 		}
 

@@ -30,7 +30,6 @@ public class Upgrades1Controller : GenericMenuInterfaceController
 
 		MenuController.Instance.navigationBar.GetComponent<NavigationBarScript>().ChangeInterfaceName(TextIds.nameCarPreview_id, false);
 
-		GameManager.Instance.GetSoundManager().AddLoopSound(SoundNames.TS_Music, true, true);
 	}
 
 	void ActivateCover()

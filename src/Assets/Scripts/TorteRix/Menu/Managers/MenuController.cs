@@ -93,7 +93,7 @@ public class MenuController : Singleton<MenuController>, IMenuController
 
     public void LoadMenu(MenuInterfaces menuInterface, GameObject interfaceToDestroy, float wait = 0)
     {
-        StartCoroutine(LoadMenuCoroutine(menuInterface, interfaceToDestroy, wait = 0f));
+        StartCoroutine(LoadMenuCoroutine(menuInterface, interfaceToDestroy, wait));
     }
 
     IEnumerator LoadMenuCoroutine(MenuInterfaces menuInterface, GameObject interfaceToDestroy, float wait = 0)

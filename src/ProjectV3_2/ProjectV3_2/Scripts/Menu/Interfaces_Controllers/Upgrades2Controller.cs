@@ -671,7 +671,7 @@ public class Upgrades2Controller : GenericMenuInterfaceController
 
         EnableClick(0);
 
-        Singleton<GameManager>.Instance.GetGameStatus().SetCarUpgrade(MenuCarTransformManager.currentTransform, currentUpgrade, currentColor);
+        Singleton<GameManager>.Instance.GetGameStatus().SaveGameStatus();
 
         skinesPrefabManager.InitializeSkinsPrefab(currentSkin, Singleton<GameManager>.Instance.GetGameStatus().GetAvailableSkins());
 

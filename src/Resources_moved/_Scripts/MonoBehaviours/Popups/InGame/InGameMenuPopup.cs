@@ -44,6 +44,7 @@ public class InGameMenuPopup : GenericPopup
 		{
 			DisablePopup();
 			ClosePopup();
+			InGameInterfaceView.Instance.InitGameJoyHand();
 		}
 
         if (button.name == AllButtons.RestartButton_InGameMenuPopup.ToString())

@@ -41,6 +41,8 @@ public class GuidePop : GenericPopup {
             TitleScreenView.Instance.InitScreenTitle();
 
             ClosePopup();
+            GameManager.canParse = true;
+            GameManager.canExit = true;
 		}
 	}
 

@@ -14,7 +14,7 @@ public class ChangeSpriteButtonStates : MonoBehaviour
 
     private Vector3 currentScale;
 
-    void OnDisable()
+    void OnDestroy()
     {
         inputInterface.onButtonHover -= ButtonPressed;
     }

@@ -39,7 +39,7 @@ public class SkinsPrefabManager : MonoBehaviour {
             else
                 selected[i].SetActive(false);
 
-            if (availableSkins[i] == (int)Product.NotBought)
+            if (availableSkins[i] != (int)Product.Bought)
                 covers[i].SetActive(true);
             else
                 covers[i].SetActive(false);

@@ -1,0 +1,127 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// Job 3: texts in the player's language (LanguageComponent, LanguageChecker, LanguageDetection, TextManager's fitting).
+// The texts file holds English only.
+public class LanguageTests : GameTest
+{
+    // A text mesh with the collider its text must fit in, as the interface prefabs hold.
+    static TextMesh Label(string name, float characterSize, float width, float height)
+    {
+        GameObject label = new GameObject(name);
+        TextMesh mesh = label.AddComponent<TextMesh>();
+        mesh.characterSize = characterSize;
+        label.AddComponent<BoxCollider>().size = new Vector3(width, height, 1f);
+        return mesh;
+    }
+
+    [Fact]
+    public void LanguageComponentFillsItsMeshWithItsTextWrappedToTheCollider()
+    {
+        Boot();
+        TextMesh mesh = Label("PopupText", 0.1f, 2f, 1f);
+        mesh.gameObject.AddComponent<LanguageComponent>().textId = TextIds.popup_id;
+        Host.Step(5);
+
+        // "Welcome! Use the arrows to choose, and OK to confirm." does not fit in 2 units at 0.1 a character:
+        // one step smaller and wrapped by words, each line as TextManager builds it.
+        Assert.Equal("Welcome! Use the \narrows to choose, \nand OK to confirm. ", mesh.text);
+        Assert.Equal(0.099f, mesh.characterSize, 4);
+        Assert.True(mesh.renderer.bounds.size.x <= mesh.collider.bounds.size.x);
+
+        // Enabled while the game is paused, it still fills its text and leaves the game paused.
+        Time.timeScale = 0f;
+        TextMesh paused = Label("ShopTitle", 0.1f, 2f, 1f);
+        paused.gameObject.AddComponent<LanguageComponent>().textId = TextIds.shop_id;
+        Host.Step(5);
+        Assert.Equal("Shop", paused.text);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Null(Host.LastException);
+    }
+
+    [Fact]
+    public void LanguageCheckerCyclesThroughTheFourteenLanguagesEverySpeedSeconds()
+    {
+        Boot();
+        GameObject go = new GameObject("LanguageChecker");
+        go.AddComponent<TextMesh>();
+        LanguageChecker checker = go.AddComponent<LanguageChecker>();
+        try
+        {
+            Host.Step(1);
+            List<SuportedLanguages> seen = new List<SuportedLanguages>();
+            for (int i = 0; i < 14; i++)
+            {
+                Host.Step(30);
+                seen.Add(TextManager.currentLanguage);
+                Assert.Equal(TextManager.currentLanguage, checker.currentLanguage);
+            }
+
+            List<SuportedLanguages> expected = new List<SuportedLanguages>();
+            for (int i = 1; i <= 14; i++)
+                expected.Add((SuportedLanguages)(i % 14));
+            Assert.Equal(expected, seen);
+        }
+        finally
+        {
+            TextManager.currentLanguage = SuportedLanguages.EN;
+        }
+    }
+
+    [Fact]
+    public void DeviceLanguageWithoutTranslationsTakesTheCodesOwnErrorPath()
+    {
+        Host.SystemLanguage = SystemLanguage.French;
+        GameManager game = Boot();
+        try
+        {
+            Assert.Equal((int)SuportedLanguages.FR, game.GetGameStatus().savedProperties.language);
+            Assert.Equal(SuportedLanguages.FR, TextManager.currentLanguage);
+
+            // No French column: GetText throws, the component's coroutine logs it and the mesh keeps its text.
+            TextMesh mesh = Label("PopupText", 0.1f, 2f, 1f);
+            mesh.gameObject.AddComponent<LanguageComponent>().textId = TextIds.popup_id;
+            Host.Step(5);
+            Assert.IsType<NullReferenceException>(Host.LastException);
+            Assert.Equal("popup_id does not have a valid translation in FR", Host.LastException.Message);
+            Assert.Equal("", mesh.text);
+
+            // SV, TH, PL and AR have no branch in GetText: it answers an empty text.
+            game.GetTextmanager().SetCurrentLanguage(SuportedLanguages.SV);
+            Assert.Equal("", game.GetTextmanager().GetText(TextIds.shop_id.ToString()));
+
+            // Other device languages map as LanguageDetection says; anything unknown is English.
+            Host.SystemLanguage = SystemLanguage.Japanese;
+            Assert.Equal(SuportedLanguages.JP, LanguageDetection.GetDeviceLanguage());
+            Host.SystemLanguage = SystemLanguage.Unknown;
+            Assert.Equal(SuportedLanguages.EN, LanguageDetection.GetDeviceLanguage());
+        }
+        finally
+        {
+            TextManager.currentLanguage = SuportedLanguages.EN;
+        }
+    }
+
+    [Fact]
+    public void TypewriterWrappingReturnsTheFittedLinesAndLeavesTheMeshEmpty()
+    {
+        TextManager texts = new TextManager();
+        texts.ReadXML("GameTextXML");
+        texts.SetCurrentLanguage(SuportedLanguages.EN);
+        TextMesh mesh = Label("StoryPopupText", 0.1f, 2f, 1f);
+
+        List<string> lines = texts.GetTextToMatchColliderTypeWriter(TextIds.popup_id.ToString(), mesh);
+
+        Assert.Equal(new List<string> { "Welcome! Use the ", "arrows to choose, ", "and OK to confirm. " }, lines);
+        Assert.Equal("", mesh.text);
+
+        // A word wider than the collider: the characters shrink a step per try, at most 100 tries.
+        TextMesh narrow = Label("Narrow", 0.1f, 0.3f, 1f);
+        texts.GetTextToMatchCollider(TextIds.coinsReward_id.ToString(), narrow);
+        Assert.Equal("Coins \nreward ", narrow.text);
+        Assert.Equal(0.042f, narrow.characterSize, 4);
+        Assert.True(narrow.renderer.bounds.size.x <= narrow.collider.bounds.size.x);
+    }
+}
