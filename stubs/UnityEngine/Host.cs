@@ -168,14 +168,20 @@ namespace UnityEngine
             Input.NewFrame();
             GUI.NewFrame();
 
-            foreach (MonoBehaviour behaviour in LiveBehaviours())
+            // Scripts added by a Start start in the same frame, before any Update.
+            for (bool startedAny = true; startedAny; )
             {
-                if (behaviour.live && !behaviour.started)
+                startedAny = false;
+                foreach (MonoBehaviour behaviour in LiveBehaviours())
                 {
-                    behaviour.started = true;
-                    IEnumerator routine = CallMessage(behaviour, "Start") as IEnumerator;
-                    if (routine != null)
-                        StartCoroutine(behaviour, routine, "Start");
+                    if (behaviour.live && !behaviour.started)
+                    {
+                        startedAny = true;
+                        behaviour.started = true;
+                        IEnumerator routine = CallMessage(behaviour, "Start") as IEnumerator;
+                        if (routine != null)
+                            StartCoroutine(behaviour, routine, "Start");
+                    }
                 }
             }
 
