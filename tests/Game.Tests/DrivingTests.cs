@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -91,11 +90,6 @@ public class DrivingTests : GameTest
         GameObject bullet = Trigger("Bullet");
         bullet.AddComponent<Damage>();
         return bullet;
-    }
-
-    static void AddPopup(string name)
-    {
-        Host.NewPrefab("Popups/" + name).AddComponent<GenericPopup>();
     }
 
     [Fact]
@@ -216,7 +210,7 @@ public class DrivingTests : GameTest
     [Fact]
     public void FireWorksInTheGunFormAndItsTutorialShowsOnce()
     {
-        AddPopup("Tutorial_Fire");
+        AddPopup<GenericPopup>("Tutorial_Fire");
         StartLevel(null, 160, status => status.savedProperties.showAccTutorial = false);
         IInput input = game.GetInputManager();
         UserInput controls = Singleton<LevelController>.Instance.GetPlayerInputController().GetInput();
@@ -261,7 +255,7 @@ public class DrivingTests : GameTest
     [Fact]
     public void AHintZoneLightsTheFormItAsksForAndOffersTheTransformTutorialOnce()
     {
-        AddPopup("Tutorial_Transform");
+        AddPopup<GenericPopup>("Tutorial_Transform");
         StartLevel();
         GameObject hint = Trigger("NextTransform_Drill");
 
@@ -397,7 +391,7 @@ public class DrivingTests : GameTest
     [Fact]
     public void ACoinFliesToTheCounterOnceAndHeavyHitsKillTheCar()
     {
-        AddPopup(PopupNames.LevelFailed_Popup.ToString());
+        AddPopup<GenericPopup>(PopupNames.LevelFailed_Popup.ToString());
         StartLevel();
         GameObject coin = GameObject.FindGameObjectsWithTag("Coins")[0];
         coin.AddComponent<ColectablesAnimation>();
@@ -425,28 +419,5 @@ public class DrivingTests : GameTest
         Singleton<LevelController>.Instance.GetPlayerController().ApplyDamage(20);
         Assert.Equal(0f, LevelController.carLife);
         NoErrors();
-    }
-}
-
-// The truck's body animations, as their controllers run them: StartTransform plays CarTransform, ReverseTransform ends in Idle.
-public class BodyAnimations : MonoBehaviour
-{
-    readonly Dictionary<Animator, int> seen = new Dictionary<Animator, int>();
-
-    void Update()
-    {
-        foreach (Animator animator in GetComponentsInChildren<Animator>())
-        {
-            int count;
-            seen.TryGetValue(animator, out count);
-            for (; count < animator.Triggers.Count; count++)
-            {
-                if (animator.Triggers[count] == "StartTransform")
-                    animator.Play("CarTransform");
-                if (animator.Triggers[count] == "ReverseTransform")
-                    animator.Play("Idle");
-            }
-            seen[animator] = count;
-        }
     }
 }

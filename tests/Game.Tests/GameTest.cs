@@ -47,15 +47,109 @@ public abstract class GameTest : IDisposable
         return manager;
     }
 
-    #region Level scene
+    #region Scene objects
 
-    // A child named name under parent (made before any component is added, as prefabs need).
-    protected static GameObject Child(GameObject parent, string name)
+    // The object at path ("A/B/C") under parent, or from a new scene root where parent is null; the parts missing are made
+    // (children before any component is added, as prefabs need).
+    protected static GameObject Child(GameObject parent, string path)
     {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child;
+        foreach (string name in path.Split('/'))
+        {
+            Transform found = parent == null ? null : parent.transform.Find(name);
+            if (found == null)
+            {
+                found = new GameObject(name).transform;
+                if (parent != null)
+                    found.parent = parent.transform;
+            }
+            parent = found.gameObject;
+        }
+        return parent;
     }
+
+    protected static TextMesh AddText(GameObject parent, string path)
+    {
+        return Child(parent, path).AddComponent<TextMesh>();
+    }
+
+    // A popup prefab "Popups/<name>" holding a button (with a collider) at each path, e.g. "ButtonsHolder/MenuButtonHolder/MenuButton_X".
+    protected static GameObject AddPopup<T>(string name, params string[] buttonPaths) where T : GenericPopup
+    {
+        GameObject popup = Host.NewPrefab("Popups/" + name);
+        foreach (string path in buttonPaths)
+            Child(popup, path).AddComponent<BoxCollider>();
+        popup.AddComponent<T>();
+        return popup;
+    }
+
+    // The key pressed for a frame, then frames stepped.
+    protected static void Press(KeyCode key, int frames = 1)
+    {
+        Host.PressKey(key);
+        Host.Step(frames);
+    }
+
+    // "Loading/LoadingPrefab", the scene transition (kept across scene loads): the screen's Animator, its background, the logo's
+    // Animator and the tip text. With standIn its animations play themselves (LoadingStandIn); without, the test plays the logo's states.
+    protected static GameObject AddLoadingPrefab(bool standIn = true)
+    {
+        GameObject loading = Host.NewPrefab("Loading/" + PopupNames.LoadingPrefab);
+        Child(loading, "LoadingBackground").AddComponent<SpriteRenderer>();
+        Child(loading, "Logo").AddComponent<Animator>();
+        Child(loading, "LoadingText").AddComponent<MeshRenderer>();
+        loading.AddComponent<Animator>();
+        loading.AddComponent<DontDestroyOnLoad>();
+        if (standIn)
+            loading.AddComponent<LoadingStandIn>();
+        return loading;
+    }
+
+    #endregion
+
+    #region Menu stage
+
+    // What the MainMenu and Garage_Small scenes hold for MenuController: the menu camera and the round platform (Animators), the projector,
+    // the level select's cylinders and popup, and the menu truck's Truck_Holder/Truck/Body. addToScene gets the Body to add what the
+    // test's scene holds besides, before MenuScriptsHolder's MenuController starts.
+    protected static void BuildMenuStage(Action<GameObject> addToScene = null)
+    {
+        new GameObject("MenuCamera").AddComponent<Animator>();
+        new GameObject("RoundPlatform").AddComponent<Animator>();
+        foreach (string name in new[] { "Projector", "LevelSelect_CylinderNo1", "LevelSelect_CylinderNo2", "PopUpToRotate" })
+            new GameObject(name);
+        GameObject body = Child(null, "Truck_Holder/Truck/Body");
+        if (addToScene != null)
+            addToScene(body);
+        new GameObject("MenuScriptsHolder").AddComponent<MenuController>();
+    }
+
+    // "MenuInterfaces/NavigationBar": the texts NavigationBarScript (and SettingsController) find by name, the back button
+    // (found by its path) and the Animator.
+    protected static GameObject AddNavigationBarPrefab()
+    {
+        GameObject bar = Host.NewPrefab("MenuInterfaces/NavigationBar");
+        foreach (string text in new[] { "ExperienceText", "CoinsText", "TruckNameText", "PathText" })
+            AddText(bar, "AlignLeft/" + text);
+        Child(bar, "AlignLeft/NavigationLeft/BackButtonHolder/BackButton_Menu");
+        AddText(bar, "AlignLeft/NavigationLeft/BackButtonHolder/BackButtonText");
+        bar.AddComponent<Animator>();
+        bar.AddComponent<NavigationBarScript>();
+        return bar;
+    }
+
+    // "MenuInterfaces/Upgrades2_Menu": the buttons Upgrades2Controller and ShopController list, and its Animator.
+    protected static void AddUpgradesMenuPrefab()
+    {
+        GameObject menu = Host.NewPrefab("MenuInterfaces/Upgrades2_Menu");
+        foreach (string name in new[] { "UpgradeSecondUpgrades/UpgradesButton_Upgrades2", "Skins_Button/SkinsButton_Upgrades2",
+            "Store_Button/StoreButton_Upgrades2", "NextSecondUpgrades/NextButton_Upgrades2" })
+            Child(menu, "CenterElements/" + name);
+        menu.AddComponent<Animator>();
+    }
+
+    #endregion
+
+    #region Level scene
 
     // What a level scene ("Pack{p}_World{w}_Level{l}") holds for LevelController and the truck, and the prefabs the level loads:
     // "Interfaces/InGameInterface" (the HUD), "Interfaces/TimeCounter" (the 3-2-1 count, which ends in its "Done" state 3 s after
@@ -225,5 +319,47 @@ public class CountdownStandIn : MonoBehaviour
             shownAt = Time.realtimeSinceStartup;
         else if (Time.realtimeSinceStartup >= shownAt + 3f && GetComponent<Animator>().CurrentState != "Done")
             GetComponent<Animator>().Play("Done");
+    }
+}
+
+// The loading screen's animations, which the loader waits on: in, then, once the new scene has had time to load, out.
+public class LoadingStandIn : MonoBehaviour
+{
+    int framesIn;
+
+    void Update()
+    {
+        Animator screen = GetComponent<Animator>();
+        Animator logo = transform.Find("Logo").GetComponent<Animator>();
+        if (screen.WasTriggered("StartAnimation") && logo.CurrentState == null)
+            logo.Play("LoadingLogoReverse");
+        else if (logo.CurrentState == "LoadingLogoReverse" && ++framesIn > 3)
+            logo.Play("Idle");
+        if (screen.WasTriggered("ReverseAnimation") && screen.CurrentState == null)
+            screen.Play("Idle");
+    }
+}
+
+// The truck's body animations (every Animator under the Body it is on), as their controllers run them:
+// StartTransform plays CarTransform, ReverseTransform ends in Idle.
+public class BodyAnimations : MonoBehaviour
+{
+    readonly Dictionary<Animator, int> seen = new Dictionary<Animator, int>();
+
+    void Update()
+    {
+        foreach (Animator animator in GetComponentsInChildren<Animator>())
+        {
+            int count;
+            seen.TryGetValue(animator, out count);
+            for (; count < animator.Triggers.Count; count++)
+            {
+                if (animator.Triggers[count] == "StartTransform")
+                    animator.Play("CarTransform");
+                if (animator.Triggers[count] == "ReverseTransform")
+                    animator.Play("Idle");
+            }
+            seen[animator] = count;
+        }
     }
 }

@@ -17,30 +17,12 @@ public class InGameTests : GameTest
         save.Save(properties);
     }
 
-    // A popup prefab "Popups/<name>" holding a button (with a collider) at each path, e.g. "ButtonsHolder/MenuButtonHolder/MenuButton_X".
-    static GameObject AddPopup<T>(string name, params string[] buttonPaths) where T : GenericPopup
-    {
-        GameObject popup = Host.NewPrefab("Popups/" + name);
-        foreach (string path in buttonPaths)
-        {
-            GameObject parent = popup;
-            foreach (string part in path.Split('/'))
-            {
-                Transform existing = parent.transform.Find(part);
-                parent = existing != null ? existing.gameObject : Child(parent, part);
-            }
-            parent.AddComponent<BoxCollider>();
-        }
-        popup.AddComponent<T>();
-        return popup;
-    }
-
     static void AddLevelCompletedPopup(string name)
     {
         GameObject popup = AddPopup<InGameLevelCompletedPopUp>(name, "RestartLevelButtonHolder/" + AllButtons.RestartButton_InGameLevelCompletedPopup,
             "MenuButtonHolder/" + AllButtons.MenuButton_InGameLevelCompletedPopup);
         foreach (string text in new[] { "ExperienceValueText", "CoinsValueText", "TotalCoinsValueText" })
-            Child(popup, text).AddComponent<TextMesh>();
+            AddText(popup, text);
     }
 
     static GameObject Truck()
@@ -65,22 +47,10 @@ public class InGameTests : GameTest
         Host.Step(1);
     }
 
-    static void Press(KeyCode key)
-    {
-        Host.PressKey(key);
-        Host.Step(1);
-    }
-
     // The loading screen, with the level scene built again whenever a level loads; the scenes loaded are listed.
     static List<string> AddLoadingScreen()
     {
-        GameObject loading = Host.NewPrefab("Loading/" + PopupNames.LoadingPrefab);
-        Child(loading, "LoadingBackground").AddComponent<SpriteRenderer>();
-        Child(loading, "Logo").AddComponent<Animator>();
-        Child(loading, "LoadingText").AddComponent<MeshRenderer>();
-        loading.AddComponent<Animator>();
-        loading.AddComponent<DontDestroyOnLoad>();
-        loading.AddComponent<LoadingStandIn>();
+        AddLoadingPrefab();
         List<string> scenes = new List<string>();
         Host.LevelLoading += name =>
         {
@@ -398,7 +368,7 @@ public class InGameTests : GameTest
     {
         GameManager game = Boot();
         GameObject info = AddPopup<InfoPopUp>(PopupNames.Info_PopUp.ToString(), "CloseBtn/" + AllButtons.CloseBtn_Info_PopUp);
-        Child(info, "ShowText").AddComponent<TextMesh>();
+        AddText(info, "ShowText");
         game.joyHandPre = Host.NewPrefab("JoyHand");
         GameObject shop = new GameObject("Shop");
         GameObject closed = null;
@@ -413,23 +383,5 @@ public class InGameTests : GameTest
         Assert.Null(GameObject.Find(PopupNames.Info_PopUp.ToString()));
         Assert.Same(shop, closed);
         Assert.Null(Host.LastException);
-    }
-}
-
-// The loading screen's animations, which the loader waits on: in, then, once the new scene has had time to load, out.
-public class LoadingStandIn : MonoBehaviour
-{
-    int framesIn;
-
-    void Update()
-    {
-        Animator screen = GetComponent<Animator>();
-        Animator logo = transform.Find("Logo").GetComponent<Animator>();
-        if (screen.WasTriggered("StartAnimation") && logo.CurrentState == null)
-            logo.Play("LoadingLogoReverse");
-        else if (logo.CurrentState == "LoadingLogoReverse" && ++framesIn > 3)
-            logo.Play("Idle");
-        if (screen.WasTriggered("ReverseAnimation") && screen.CurrentState == null)
-            screen.Play("Idle");
     }
 }

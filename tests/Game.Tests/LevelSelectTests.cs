@@ -26,12 +26,6 @@ public class LevelSelectTests : GameTest
         Host.Step(120);
     }
 
-    void Press(KeyCode key)
-    {
-        Host.PressKey(key);
-        Host.Step(2);
-    }
-
     // A click as a hit on the button would raise it: down, the touch while held, up.
     void Click(string name)
     {
@@ -43,25 +37,9 @@ public class LevelSelectTests : GameTest
 
     #region Stage and prefabs (engine content the code looks up)
 
-    static GameObject At(GameObject parent, string path)
-    {
-        foreach (string name in path.Split('/'))
-        {
-            Transform found = parent.transform.Find(name);
-            if (found == null)
-            {
-                GameObject go = new GameObject(name);
-                go.transform.parent = parent.transform;
-                found = go.transform;
-            }
-            parent = found.gameObject;
-        }
-        return parent;
-    }
-
     static GameObject Text(GameObject parent, string path)
     {
-        GameObject go = At(parent, path);
+        GameObject go = Child(parent, path);
         go.AddComponent<TextMesh>();
         go.AddComponent<MeshRenderer>();
         return go;
@@ -69,7 +47,7 @@ public class LevelSelectTests : GameTest
 
     static GameObject Button(GameObject parent, string path)
     {
-        GameObject go = At(parent, path);
+        GameObject go = Child(parent, path);
         go.AddComponent<BoxCollider>();
         go.AddComponent<MeshRenderer>();
         return go;
@@ -77,24 +55,19 @@ public class LevelSelectTests : GameTest
 
     static void BuildPrefabs()
     {
-        GameObject bar = Host.NewPrefab("MenuInterfaces/NavigationBar");
-        foreach (string name in new[] { "ExperienceText", "CoinsText", "TruckNameText", "PathText" })
-            Text(bar, name);
-        Button(bar, "AlignLeft/NavigationLeft/BackButtonHolder/BackButton_Menu");
-        bar.AddComponent<Animator>();
-        bar.AddComponent<NavigationBarScript>();
+        AddNavigationBarPrefab();
 
         GameObject select = Host.NewPrefab("MenuInterfaces/LevelSelect");
         GameObject previous = Button(select, "AlignLeft/LeftSide/PreviousCarUpgrades/PreviousWorldButton_LevelSelect");
         GameObject next = Button(select, "AlignRight/RightSide/NextCarUpgrades/NextWorldButton_LevelSelect");
         foreach (string name in new[] { "AlignCenter", "Align1", "Align2", "Align3", "Align4", "Align5", "Align6" })
-            At(select, name);
+            Child(select, name);
         SelectLevelController controller = select.AddComponent<SelectLevelController>();
         controller.arrow1 = previous;
         controller.arrow2 = next;
 
         StoryPopupPrefab("Popups/StoryTelling_Popup").AddComponent<RetroPrinterScriptBasic>();
-        LoadingPrefab();
+        AddLoadingPrefab(false);
     }
 
     // The pack story popup; its text object still needs the typewriter its variant uses.
@@ -108,26 +81,16 @@ public class LevelSelectTests : GameTest
         return text;
     }
 
-    // The loader's transition; a test plays its logo's "LoadingLogoReverse" state to let the scene load.
-    static void LoadingPrefab()
-    {
-        GameObject loading = Host.NewPrefab("Loading/LoadingPrefab");
-        At(loading, "LoadingBackground").AddComponent<SpriteRenderer>();
-        At(loading, "Logo").AddComponent<Animator>();
-        At(loading, "LoadingText").AddComponent<MeshRenderer>();
-        loading.AddComponent<Animator>();
-    }
-
     static void BuildStage()
     {
         new GameObject("Camera").AddComponent<Camera>();
         new GameObject("MenuCamera").AddComponent<Animator>();
         new GameObject("Projector");
-        At(new GameObject("Truck_Holder"), "Truck/Body");
+        Child(null, "Truck_Holder/Truck/Body");
 
         GameObject platform = new GameObject("RoundPlatform");
         LevelSelectObjects objects = platform.AddComponent<LevelSelectObjects>();
-        GameObject packs = At(platform, "LevelSelect_CylinderNo1/Cylinder1ToRotate");
+        GameObject packs = Child(platform, "LevelSelect_CylinderNo1/Cylinder1ToRotate");
         objects.levelSelectPacks = new LevelSelectPack[5];
         for (int p = 0; p < 5; p++)
         {
@@ -141,7 +104,7 @@ public class LevelSelectTests : GameTest
                 phaseNameText = Text(pack, "PhaseNameText"),
             };
         }
-        GameObject worlds = At(platform, "LevelSelect_CylinderNo2/Cylinder2ToRotate");
+        GameObject worlds = Child(platform, "LevelSelect_CylinderNo2/Cylinder2ToRotate");
         objects.levelSelectWorld = new LevelSelectWorld[3];
         for (int w = 0; w < 3; w++)
         {
@@ -156,13 +119,13 @@ public class LevelSelectTests : GameTest
             {
                 parts.levels[l] = Button(world, "Levels/Level_0" + (l + 1));
                 parts.texts[l] = Text(world, "Levels/LevelText_0" + (l + 1));
-                parts.locked[l] = At(world, "Levels/Locked_0" + (l + 1));
-                parts.done[l] = At(world, "Levels/Done_0" + (l + 1));
-                parts.selected[l] = At(world, "Levels/Selected_0" + (l + 1));
+                parts.locked[l] = Child(world, "Levels/Locked_0" + (l + 1));
+                parts.done[l] = Child(world, "Levels/Done_0" + (l + 1));
+                parts.selected[l] = Child(world, "Levels/Selected_0" + (l + 1));
             }
             objects.levelSelectWorld[w] = parts;
         }
-        GameObject popup = At(platform, "PopUpToRotate");
+        GameObject popup = Child(platform, "PopUpToRotate");
         foreach (string name in new[] { "PackNameText", "LevelTimeText", "LevelCoinsText" })
             Text(popup, name);
         Button(popup, "CurrentLevel");
@@ -180,6 +143,7 @@ public class LevelSelectTests : GameTest
         return GameObject.Find(name).GetComponent<TextMesh>().text;
     }
 
+    // The transition (GameTest.AddLoadingPrefab, without its stand-in) comes in; the test plays its logo's "LoadingLogoReverse" state to let the scene load.
     static void FinishLoading()
     {
         Host.Step(40);
@@ -211,24 +175,24 @@ public class LevelSelectTests : GameTest
         Assert.Equal(PanelType.LevelSelect1, GameManager.curPanel);
         Assert.Equal("Pack 1", PathText);
 
-        Press(KeyCode.RightArrow);
-        Press(KeyCode.Return);
+        Press(KeyCode.RightArrow, 2);
+        Press(KeyCode.Return, 2);
         Host.Step(30);
         Assert.Equal("Pack 2", PathText);
-        Press(KeyCode.LeftArrow);
-        Press(KeyCode.LeftArrow);
-        Press(KeyCode.Return);
+        Press(KeyCode.LeftArrow, 2);
+        Press(KeyCode.LeftArrow, 2);
+        Press(KeyCode.Return, 2);
         Host.Step(30);
         Assert.Equal("Pack 1", PathText);
 
-        Press(KeyCode.RightArrow);
-        Press(KeyCode.Return);
+        Press(KeyCode.RightArrow, 2);
+        Press(KeyCode.Return, 2);
         Host.Step(90);
         Assert.Equal(PanelType.LevelSelect2, GameManager.curPanel);
         Assert.Equal("Pack 1 / World 1", PathText);
         Assert.Equal(2, GameManager.buttonIndex);
 
-        Press(KeyCode.Return);
+        Press(KeyCode.Return, 2);
         Host.Step(90);
         Assert.Equal(PanelType.LevelSelect3, GameManager.curPanel);
         Assert.Equal("Pack 1 / World 1 / Level 1", PathText);
@@ -286,7 +250,7 @@ public class LevelSelectTests : GameTest
         Assert.Equal(game.GetTextmanager().GetText(TextIds.pack1StoryPopup_id.ToString()), StoryText());
         Assert.False(Status.savedProperties.showStory[0]);
 
-        Press(KeyCode.Return);
+        Press(KeyCode.Return, 2);
         Host.Step(60);
         Assert.Null(GameObject.Find("StoryTelling_Popup"));
         Assert.Equal(PanelType.LevelSelect1, GameManager.curPanel);
@@ -295,9 +259,9 @@ public class LevelSelectTests : GameTest
         Host.Step(60);
         Assert.Equal("Pack 1 / World 1", PathText);
 
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 2);
         Host.Step(60);
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 2);
         Host.Step(60);
         MenuController.Instance.LoadMenu(MenuInterfaces.LevelSelect, GameObject.Find("Upgrades1"), 1f);
         Host.Step(120);
@@ -356,14 +320,14 @@ public class LevelSelectTests : GameTest
             PlayerPrefs.SetInt("FirstMoveGuide", 1);
         });
         StoryPopupPrefab("Popups/StoryTelling_PopupLevel").AddComponent<RetroPrinterScriptBasicUsingFrames>();
-        LoadingPrefab();
+        AddLoadingPrefab(false);
         Host.Step(150);
         Assert.Equal(PanelType.InGame, GameManager.curPanel);
         Singleton<LevelController>.Instance.GameComplete();
         Host.Step(60);
         Assert.Equal(game.GetTextmanager().GetText(TextIds.gameCompleteStoryPopup_id.ToString()), StoryText());
 
-        Press(KeyCode.Return);
+        Press(KeyCode.Return, 2);
         FinishLoading();
         Assert.Equal("Garage_Small", Application.loadedLevelName);
         Assert.Equal(MenuInterfaces.Null, game.GetInterfaceToLoad());
@@ -373,13 +337,13 @@ public class LevelSelectTests : GameTest
     public void BackStepsBackOneStageAndFromThePacksReturnsToUpgrades1()
     {
         OpenLevelSelect(NoStory);
-        Press(KeyCode.Return);
+        Press(KeyCode.Return, 2);
         Host.Step(90);
-        Press(KeyCode.Return);
+        Press(KeyCode.Return, 2);
         Host.Step(90);
         Assert.Equal(PanelType.LevelSelect3, GameManager.curPanel);
 
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 2);
         Host.Step(90);
         Assert.Equal(PanelType.LevelSelect2, GameManager.curPanel);
         Assert.Equal("Pack 1 / World 1", PathText);
@@ -388,7 +352,7 @@ public class LevelSelectTests : GameTest
         Assert.Equal("Pack 1", PathText);
         Assert.NotNull(GameObject.Find("Cylinder1ToRotate"));
 
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 2);
         Host.Step(30);
         Assert.Equal(MenuInterfaces.Upgrades1, MenuController.Instance.GetCurrentInterface());
         Assert.NotNull(GameObject.Find("Upgrades1"));
@@ -409,20 +373,20 @@ public class LevelSelectTests : GameTest
         Assert.True(objects.levelSelectPacks[0].collider.enabled);
         Assert.False(objects.levelSelectPacks[1].collider.enabled);
 
-        Press(KeyCode.RightArrow);
-        Press(KeyCode.Return);
+        Press(KeyCode.RightArrow, 2);
+        Press(KeyCode.Return, 2);
         Host.Step(30);
-        Press(KeyCode.LeftArrow);
-        Press(KeyCode.Return);
+        Press(KeyCode.LeftArrow, 2);
+        Press(KeyCode.Return, 2);
         Host.Step(90);
         Assert.Equal(PanelType.LevelSelect1, GameManager.curPanel);
         Assert.Equal("Pack 2", PathText);
 
-        Press(KeyCode.LeftArrow);
-        Press(KeyCode.Return);
+        Press(KeyCode.LeftArrow, 2);
+        Press(KeyCode.Return, 2);
         Host.Step(30);
-        Press(KeyCode.RightArrow);
-        Press(KeyCode.Return);
+        Press(KeyCode.RightArrow, 2);
+        Press(KeyCode.Return, 2);
         Host.Step(90);
         Assert.Equal("Pack 1 / World 1", PathText);
         Assert.Equal(5, GameManager.boxButtonList.Count);
@@ -430,8 +394,8 @@ public class LevelSelectTests : GameTest
         Assert.True(World(0).selected[1].activeSelf);
         Assert.False(World(0).levels[2].activeSelf);
 
-        Press(KeyCode.LeftArrow);
-        Press(KeyCode.Return);
+        Press(KeyCode.LeftArrow, 2);
+        Press(KeyCode.Return, 2);
         Host.Step(90);
         Assert.Equal("Pack 1 / World 3", PathText);
         Assert.Equal(3, GameManager.boxButtonList.Count);
@@ -444,17 +408,17 @@ public class LevelSelectTests : GameTest
     public void LeavingALevelByTheRemoteKeepsTheLastPlayableWorld()
     {
         OpenLevelSelect(NoStory);
-        Press(KeyCode.Return);
+        Press(KeyCode.Return, 2);
         Host.Step(90);
-        Press(KeyCode.Return);
+        Press(KeyCode.Return, 2);
         Host.Step(90);
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 2);
         Host.Step(90);
-        Press(KeyCode.Escape);
+        Press(KeyCode.Escape, 2);
         Host.Step(90);
         Assert.Equal(0, Status.GetCurretnLevelProperties().currentWorld);
 
-        Press(KeyCode.Return);
+        Press(KeyCode.Return, 2);
         Host.Step(90);
         Assert.Equal("Pack 1 / World 1", PathText);
         Assert.Equal(4, GameManager.boxButtonList.Count);

@@ -33,7 +33,7 @@ public class LoadingAdsTests : GameTest, IDisposable
     public void LoadNewSceneGoesInLoadsTheSceneAndComesOut()
     {
         GameManager game = Boot();
-        AddLoadingPrefab();
+        AddLoadingPrefabWithTips();
         List<string> loaded = new List<string>();
         game.GetAssetLoader().onInterfaceWasLoaded += name => loaded.Add(name);
 
@@ -60,7 +60,7 @@ public class LoadingAdsTests : GameTest, IDisposable
     public void InterfacesAreSwappedBehindTheTransitionOrWaitForTheMiddle()
     {
         GameManager game = Boot();
-        AddLoadingPrefab();
+        AddLoadingPrefabWithTips();
         Host.NewPrefab("Interfaces/GameOver");
         AssetsLoaderManager loader = (AssetsLoaderManager)game.GetAssetLoader();
         List<string> events = new List<string>();
@@ -102,7 +102,7 @@ public class LoadingAdsTests : GameTest, IDisposable
     public void APopupGetsItsParentAndClosingItNamesTheParent()
     {
         GameManager game = Boot();
-        Host.NewPrefab("Popups/Test_Popup").AddComponent<GenericPopup>();
+        AddPopup<GenericPopup>("Test_Popup");
         GameObject parent = new GameObject("Shop");
         GameObject closed = null;
         game.GetAssetLoader().onPopupWasClosed += p => closed = p;
@@ -195,7 +195,7 @@ public class LoadingAdsTests : GameTest, IDisposable
     public void SkippingTheIntroLoadsTheGarage()
     {
         GameManager game = Boot();
-        AddLoadingPrefab();
+        AddLoadingPrefabWithTips();
         Behaviour lens = AddLensFlare();
         List<string> loaded = new List<string>();
         game.GetAssetLoader().onInterfaceWasLoaded += name => loaded.Add(name);
@@ -221,7 +221,7 @@ public class LoadingAdsTests : GameTest, IDisposable
     public void TheIntroEndingLoadsTheGarageOnce()
     {
         Boot();
-        AddLoadingPrefab();
+        AddLoadingPrefabWithTips();
         Behaviour lens = AddLensFlare();
         GameObject intro = new GameObject("Intro");
         intro.AddComponent<AudioSource>();
@@ -243,9 +243,9 @@ public class LoadingAdsTests : GameTest, IDisposable
     public void SkipControlPutsTheHandOnSkipAndConfirmsInGameOnly()
     {
         Boot();
-        AddLoadingPrefab();
+        AddLoadingPrefabWithTips();
         GameObject cinematic = new GameObject("CinematicInterface");
-        GameObject skip = Child(Child(cinematic, "RightSide"), "SkipCinematic");
+        GameObject skip = Child(cinematic, "RightSide/SkipCinematic");
         skip.transform.position = new Vector3(3f, -2f, 0f);
         SkipControl control = cinematic.AddComponent<SkipControl>();
         control.JoyHandPre = Host.NewPrefab("JoyHand");
@@ -268,7 +268,7 @@ public class LoadingAdsTests : GameTest, IDisposable
     public void TheTestLevelsMenuLoadsTheGroundChosen()
     {
         Boot();
-        AddLoadingPrefab();
+        AddLoadingPrefabWithTips();
         new GameObject("TestLevels").AddComponent<LoadLevels>();
         Host.Step(1);
 
@@ -304,7 +304,7 @@ public class LoadingAdsTests : GameTest, IDisposable
     public void TheLoadingScreenShowsOneOfTheLoadingTips()
     {
         GameManager game = Boot();
-        AddLoadingPrefab();
+        AddLoadingPrefabWithTips();
         game.GetAssetLoader().LoadNewScene("Pack1_World1_Level1", true, LoadingDirection.Default);
         Host.Step(1);
 
@@ -319,19 +319,10 @@ public class LoadingAdsTests : GameTest, IDisposable
 
     #region Helpers
 
-    // "Loading/LoadingPrefab": the transition screen (an Animator, kept across scene loads) with the logo's Animator,
-    // the background and the tip text that LoadingPrefabTextChange fills.
-    static void AddLoadingPrefab()
+    // The transition (GameTest.AddLoadingPrefab) played by GoIn and GoOut, its tip text filled by LoadingPrefabTextChange.
+    static void AddLoadingPrefabWithTips()
     {
-        GameObject prefab = Host.NewPrefab("Loading/" + PopupNames.LoadingPrefab);
-        GameObject background = Child(prefab, "LoadingBackground");
-        GameObject logo = Child(prefab, "Logo");
-        GameObject text = Child(prefab, "LoadingText");
-        prefab.AddComponent<Animator>();
-        prefab.AddComponent<DontDestroyOnLoad>();
-        background.AddComponent<SpriteRenderer>();
-        logo.AddComponent<Animator>();
-        text.AddComponent<MeshRenderer>();
+        GameObject text = Child(AddLoadingPrefab(false), "LoadingText");
         TextMesh tip = text.AddComponent<TextMesh>();
         tip.characterSize = 0.1f;
         text.AddComponent<BoxCollider>().size = new Vector3(100f, 10f, 1f);

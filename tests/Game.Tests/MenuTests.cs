@@ -26,16 +26,66 @@ public class MenuTests : GameTest
             ReplayBonusManager.SaveTime();
         GameManager game = Boot();
         game.SetInterfaceToLoad(ask);
-        MenuScene.AddPrefabs(game);
-        stage = MenuScene.Build();
+        AddPrefabs(game);
+        stage = BuildStage();
         Host.Step(60);
         return game;
     }
 
-    static void Press(KeyCode key)
+    // What the MainMenu scene holds: the menu stage, with the menu truck's bodies and the logo. It returns the objects
+    // MenuController turns on and off, by name (the inactive ones cannot be found).
+    static Dictionary<string, GameObject> BuildStage()
     {
-        Host.PressKey(key);
-        Host.Step(1);
+        Dictionary<string, GameObject> stage = new Dictionary<string, GameObject>();
+        BuildMenuStage(body =>
+        {
+            for (int i = 0; i < 4; i++)
+                Child(body, "Body_Transformation0" + i).AddComponent<Animator>();
+            body.AddComponent<MenuCarTransformManager>();
+            GameObject.Find("RoundPlatform").GetComponent<Animator>().Play("Idle");
+            new GameObject("Logo_Trucksform_2").AddComponent<Animator>();
+            foreach (string name in new[] { "Projector", "LevelSelect_CylinderNo1", "LevelSelect_CylinderNo2", "PopUpToRotate", "Truck_Holder" })
+                stage[name] = GameObject.Find(name);
+        });
+        return stage;
+    }
+
+    // The button at path under prefab, its holder (the button's parent) at x.
+    static void ButtonAt(GameObject prefab, string path, float x)
+    {
+        Child(prefab, path).transform.parent.position = new Vector3(x, 0f, 0f);
+    }
+
+    // The remote's hand, the title screen (Play at x -2, Settings at x 2), its popups (No at x -1, Yes at x 1), the navigation bar and the reward popup.
+    static void AddPrefabs(GameManager game)
+    {
+        game.joyHandPre = Host.NewPrefab("Test/JoyHand");
+
+        GameObject title = Host.NewPrefab("MenuInterfaces/TitleScreen");
+        ButtonAt(title, "Buttons/PlayButtonHolder/PlayButton_TitleScreen", -2f);
+        ButtonAt(title, "Buttons/SettingsButtonHolder/SettingsButton_TitleScreen", 2f);
+        title.AddComponent<Animator>();
+        title.AddComponent<TitleScreenController>();
+
+        GameObject exit = Host.NewPrefab("Popups/ExitConfirmation_Popup");
+        ButtonAt(exit, "NoButtonHolder/NoButton_ConfirmationPopup", -1f);
+        ButtonAt(exit, "YesButtonHolder/YesButton_ConfirmationPopup", 1f);
+        exit.AddComponent<ExitConfirmationPopup>();
+
+        GameObject guide = Host.NewPrefab("Popups/FirstGuide_Popup");
+        Child(guide, "AlignCenter/CloseButtonHolder/CloseButton_StoryPopup");
+        guide.AddComponent<GuidePop>();
+
+        AddNavigationBarPrefab();
+
+        GameObject reward = Host.NewPrefab("Popups/Reward_PopUp");
+        TextMesh[] days = new TextMesh[3];
+        for (int i = 0; i < 3; i++)
+            days[i] = AddText(reward, "Day" + i);
+        RewardPopUp popup = reward.AddComponent<RewardPopUp>();
+        popup.yesterday = days[0];
+        popup.today = days[1];
+        popup.tomorrow = days[2];
     }
 
     static void Click(GameObject root, string button)
@@ -352,87 +402,5 @@ public class MenuTests : GameTest
         PlayerPrefs.SetString("sysString", DateTime.Now.AddDays(-2).ToBinary().ToString());
         Assert.Equal("0", ReplayBonusManager.GetTimeDifference());
         Assert.Equal(0, PlayerPrefs.GetInt("consecutiveDays"));
-    }
-}
-
-// The scene objects and prefabs that the menu code looks up (engine content, not written).
-public static class MenuScene
-{
-    // The object at path under parent, made if missing (children before components, as prefabs need), at x.
-    public static GameObject Child(GameObject parent, string path, float x = 0f)
-    {
-        foreach (string name in path.Split('/'))
-        {
-            Transform found = parent.transform.Find(name);
-            if (found == null)
-            {
-                GameObject child = new GameObject(name);
-                child.transform.parent = parent.transform;
-                found = child.transform;
-            }
-            parent = found.gameObject;
-        }
-        parent.transform.position = new Vector3(x, 0f, 0f);
-        return parent;
-    }
-
-    // What the MainMenu scene holds: the stage objects MenuController finds, the truck, the logo, and MenuScriptsHolder.
-    // It returns the objects MenuController turns on and off, by name (the inactive ones cannot be found).
-    public static Dictionary<string, GameObject> Build()
-    {
-        Dictionary<string, GameObject> stage = new Dictionary<string, GameObject>();
-        foreach (string name in new[] { "Projector", "LevelSelect_CylinderNo1", "LevelSelect_CylinderNo2", "PopUpToRotate" })
-            stage[name] = new GameObject(name);
-        new GameObject("MenuCamera").AddComponent<Animator>();
-        new GameObject("RoundPlatform").AddComponent<Animator>().Play("Idle");
-        new GameObject("Logo_Trucksform_2").AddComponent<Animator>();
-        stage["Truck_Holder"] = new GameObject("Truck_Holder");
-        GameObject body = Child(stage["Truck_Holder"], "Truck/Body");
-        for (int i = 0; i < 4; i++)
-            Child(body, "Body_Transformation0" + i).AddComponent<Animator>();
-        body.AddComponent<MenuCarTransformManager>();
-        new GameObject("MenuScriptsHolder").AddComponent<MenuController>();
-        return stage;
-    }
-
-    // The remote's hand, the title screen (Play at x -2, Settings at x 2), its popups (No at x -1, Yes at x 1), the navigation bar and the reward popup.
-    public static void AddPrefabs(GameManager game)
-    {
-        game.joyHandPre = Host.NewPrefab("Test/JoyHand");
-
-        GameObject title = Host.NewPrefab("MenuInterfaces/TitleScreen");
-        Child(title, "Buttons/PlayButtonHolder/PlayButton_TitleScreen");
-        Child(title, "Buttons/PlayButtonHolder", -2f);
-        Child(title, "Buttons/SettingsButtonHolder/SettingsButton_TitleScreen");
-        Child(title, "Buttons/SettingsButtonHolder", 2f);
-        title.AddComponent<Animator>();
-        title.AddComponent<TitleScreenController>();
-
-        GameObject exit = Host.NewPrefab("Popups/ExitConfirmation_Popup");
-        Child(exit, "NoButtonHolder/NoButton_ConfirmationPopup");
-        Child(exit, "NoButtonHolder", -1f);
-        Child(exit, "YesButtonHolder/YesButton_ConfirmationPopup");
-        Child(exit, "YesButtonHolder", 1f);
-        exit.AddComponent<ExitConfirmationPopup>();
-
-        GameObject guide = Host.NewPrefab("Popups/FirstGuide_Popup");
-        Child(guide, "AlignCenter/CloseButtonHolder/CloseButton_StoryPopup");
-        guide.AddComponent<GuidePop>();
-
-        GameObject bar = Host.NewPrefab("MenuInterfaces/NavigationBar");
-        foreach (string text in new[] { "ExperienceText", "CoinsText", "TruckNameText", "PathText" })
-            Child(bar, "AlignLeft/" + text).AddComponent<TextMesh>();
-        Child(bar, "AlignLeft/NavigationLeft/BackButtonHolder/BackButton_Menu");
-        bar.AddComponent<Animator>();
-        bar.AddComponent<NavigationBarScript>();
-
-        GameObject reward = Host.NewPrefab("Popups/Reward_PopUp");
-        TextMesh[] days = new TextMesh[3];
-        for (int i = 0; i < 3; i++)
-            days[i] = Child(reward, "Day" + i).AddComponent<TextMesh>();
-        RewardPopUp popup = reward.AddComponent<RewardPopUp>();
-        popup.yesterday = days[0];
-        popup.today = days[1];
-        popup.tomorrow = days[2];
     }
 }

@@ -8,13 +8,6 @@ using Xunit;
 // DrawGizmos, SuportedFonts and T4MBillBObjSC only hold fields: nothing to test.
 public class SceneHelpersTests : GameTest
 {
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child;
-    }
-
     static void Near(Vector3 expected, Vector3 actual)
     {
         Assert.True((expected - actual).magnitude < 1e-3f, "expected " + expected + ", got " + actual);
@@ -219,16 +212,14 @@ public class SceneHelpersTests : GameTest
     {
         Boot();
         // The menu stage MenuController and TruckUpgradeCheck look up (scene content).
-        foreach (string name in new[] { "Projector", "LevelSelect_CylinderNo1", "LevelSelect_CylinderNo2", "PopUpToRotate" })
-            new GameObject(name);
-        new GameObject("MenuCamera").AddComponent<Animator>();
-        new GameObject("RoundPlatform").AddComponent<Animator>();
-        GameObject body = Child(Child(new GameObject("Truck_Holder"), "Truck"), "Body");
-        GameObject bodyMesh = Child(body, "Body_stock_U0");
-        bodyMesh.AddComponent<SkinnedMeshRenderer>();
-        bodyMesh.AddComponent<Animator>();
-        TruckUpgradeCheck upgradeCheck = body.AddComponent<TruckUpgradeCheck>();
-        new GameObject("MenuScriptsHolder").AddComponent<MenuController>();
+        TruckUpgradeCheck upgradeCheck = null;
+        BuildMenuStage(body =>
+        {
+            GameObject bodyMesh = Child(body, "Body_stock_U0");
+            bodyMesh.AddComponent<SkinnedMeshRenderer>();
+            bodyMesh.AddComponent<Animator>();
+            upgradeCheck = body.AddComponent<TruckUpgradeCheck>();
+        });
 
         // A wheel ten levels under its stage root, with a child per upgrade.
         GameObject root = new GameObject("WheelsStage");

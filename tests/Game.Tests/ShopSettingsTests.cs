@@ -8,89 +8,35 @@ public class ShopSettingsTests : GameTest
 {
     #region Scene and prefabs
 
-    static GameObject Add(GameObject parent, string path)
-    {
-        GameObject current = parent;
-        foreach (string name in path.Split('/'))
-        {
-            Transform found = current == null ? null : current.transform.Find(name);
-            GameObject next = found != null ? found.gameObject : new GameObject(name);
-            if (current != null)
-                next.transform.parent = current.transform;
-            current = next;
-        }
-        return current;
-    }
-
-    static TextMesh Text(GameObject parent, string path)
-    {
-        return Add(parent, path).AddComponent<TextMesh>();
-    }
-
     // Boots the game and builds the garage scene's menu stage, then lets MenuController load the interface.
     static GameManager OpenMenu(MenuInterfaces menu)
     {
         GameManager game = Boot();
         game.joyHandPre = Host.NewPrefab("JoyHand");
-
-        GameObject bar = Host.NewPrefab("MenuInterfaces/NavigationBar");
-        bar.AddComponent<Animator>();
-        Add(bar, "AlignLeft/NavigationLeft/BackButtonHolder/BackButton_Menu");
-        Text(bar, "AlignLeft/NavigationLeft/BackButtonHolder/BackButtonText");
-        foreach (string name in new[] { "ExperienceText", "CoinsText", "TruckNameText", "PathText" })
-            Text(bar, name);
-        bar.AddComponent<NavigationBarScript>();
-
-        GameObject upgradesMenu = Host.NewPrefab("MenuInterfaces/Upgrades2_Menu");
-        foreach (string name in new[] { "UpgradeSecondUpgrades/UpgradesButton_Upgrades2", "Skins_Button/SkinsButton_Upgrades2",
-            "Store_Button/StoreButton_Upgrades2", "NextSecondUpgrades/NextButton_Upgrades2" })
-            Add(upgradesMenu, "CenterElements/" + name);
-
+        AddNavigationBarPrefab();
+        AddUpgradesMenuPrefab();
         game.SetInterfaceToLoad(menu);
         BuildMenuStage();
         Host.Step(200);
         return game;
     }
 
-    // What the garage scene holds for MenuController.
-    static void BuildMenuStage()
-    {
-        new GameObject("MenuCamera").AddComponent<Animator>();
-        new GameObject("RoundPlatform").AddComponent<Animator>();
-        Add(null, "Truck_Holder/Truck/Body");
-        foreach (string name in new[] { "Projector", "LevelSelect_CylinderNo1", "LevelSelect_CylinderNo2", "PopUpToRotate" })
-            new GameObject(name);
-        new GameObject("MenuScriptsHolder").AddComponent<MenuController>();
-    }
-
-    // The scene transition's prefab (kept across the load), its animations played by LoadingStandIn (InGameTests.cs).
-    static void AddLoadingPrefab()
-    {
-        GameObject loading = Host.NewPrefab("Loading/LoadingPrefab");
-        Add(loading, "LoadingBackground").AddComponent<SpriteRenderer>();
-        Add(loading, "Logo").AddComponent<Animator>();
-        Add(loading, "LoadingText").AddComponent<MeshRenderer>();
-        loading.AddComponent<Animator>();
-        loading.AddComponent<DontDestroyOnLoad>();
-        loading.AddComponent<LoadingStandIn>();
-    }
-
     static void AddSettingsPrefab()
     {
         GameObject settings = Host.NewPrefab("MenuInterfaces/Settings");
-        Add(settings, "BG");
-        GameObject page1 = Add(settings, "Page01");
-        Add(page1, "Music/MusicButton/Open");
-        Add(page1, "Fx/FxButton/Open");
-        Text(page1, "Music/MusicText");
-        Text(page1, "Fx/FxText");
-        GameObject page2 = Add(settings, "Page02");
-        SpriteRenderer low = Add(page2, "QualityLevel/QL1").AddComponent<SpriteRenderer>();
-        SpriteRenderer high = Add(page2, "QualityLevel/QL2").AddComponent<SpriteRenderer>();
-        Add(page2, "Credits/Credits_Settings");
-        Add(settings, "AlignLeft/LeftSide/SettingsPanel/PreviousSlide/PreviousPage_Settings");
-        Add(settings, "AlignLeft/LeftSide/SettingsPanel/NextSlide/NextPage_Settings");
-        GameObject guide = Add(settings, "Guide");
+        Child(settings, "BG");
+        GameObject page1 = Child(settings, "Page01");
+        Child(page1, "Music/MusicButton/Open");
+        Child(page1, "Fx/FxButton/Open");
+        AddText(page1, "Music/MusicText");
+        AddText(page1, "Fx/FxText");
+        GameObject page2 = Child(settings, "Page02");
+        SpriteRenderer low = Child(page2, "QualityLevel/QL1").AddComponent<SpriteRenderer>();
+        SpriteRenderer high = Child(page2, "QualityLevel/QL2").AddComponent<SpriteRenderer>();
+        Child(page2, "Credits/Credits_Settings");
+        Child(settings, "AlignLeft/LeftSide/SettingsPanel/PreviousSlide/PreviousPage_Settings");
+        Child(settings, "AlignLeft/LeftSide/SettingsPanel/NextSlide/NextPage_Settings");
+        GameObject guide = Child(settings, "Guide");
         guide.SetActive(false);
 
         SettingsController controller = settings.AddComponent<SettingsController>();
@@ -104,36 +50,36 @@ public class ShopSettingsTests : GameTest
     {
         GameObject shop = Host.NewPrefab("MenuInterfaces/Shop");
         shop.AddComponent<Animator>();
-        Add(shop, "ShopItems");
-        GameObject page0 = Add(shop, "AlignCenter/CenterElements/ToSlide/Page_0");
+        Child(shop, "ShopItems");
+        GameObject page0 = Child(shop, "AlignCenter/CenterElements/ToSlide/Page_0");
         for (int i = 1; i <= 4; i++)
-            Add(page0, "Pack" + i + "/pack" + i);
-        GameObject page1 = Add(shop, "AlignCenter/CenterElements/ToSlide/Page_1");
+            Child(page0, "Pack" + i + "/pack" + i);
+        GameObject page1 = Child(shop, "AlignCenter/CenterElements/ToSlide/Page_1");
         foreach (AllButtons button in new[] { AllButtons.WatchVideo, AllButtons.FbShare, AllButtons.FbLike })
-            Add(page1, button.ToString());
+            Child(page1, button.ToString());
         page1.SetActive(false);
-        Add(shop, "AlignCenter/ShopPreviousPack");
-        Add(shop, "AlignCenter/ShopNextPack");
-        GameObject cover0 = Add(shop, "AlignCenter/Cover_0");
-        GameObject cover1 = Add(shop, "AlignCenter/Cover_1");
+        Child(shop, "AlignCenter/ShopPreviousPack");
+        Child(shop, "AlignCenter/ShopNextPack");
+        GameObject cover0 = Child(shop, "AlignCenter/Cover_0");
+        GameObject cover1 = Child(shop, "AlignCenter/Cover_1");
         cover0.AddComponent<SpriteRenderer>();
         cover1.AddComponent<SpriteRenderer>();
 
         ShopController controller = shop.AddComponent<ShopController>();
         controller.pages = new[] { page0, page1 };
         controller.covers = new[] { cover0, cover1 };
-        controller.watchVideoText = Text(page1, "WatchVideo/Text");
-        controller.watchVideoReward = Text(page1, "WatchVideo/Reward");
-        controller.fbShareText = Text(page1, "FbShare/Text");
-        controller.fbShareReward = Text(page1, "FbShare/Reward");
-        controller.fbLikeText = Text(page1, "FbLike/Text");
-        controller.fbLikeReward = Text(page1, "FbLike/Reward");
-        controller.tweetText = Text(page1, "Tweet/Text");
-        controller.tweetReward = Text(page1, "Tweet/Reward");
+        controller.watchVideoText = AddText(page1, "WatchVideo/Text");
+        controller.watchVideoReward = AddText(page1, "WatchVideo/Reward");
+        controller.fbShareText = AddText(page1, "FbShare/Text");
+        controller.fbShareReward = AddText(page1, "FbShare/Reward");
+        controller.fbLikeText = AddText(page1, "FbLike/Text");
+        controller.fbLikeReward = AddText(page1, "FbLike/Reward");
+        controller.tweetText = AddText(page1, "Tweet/Text");
+        controller.tweetReward = AddText(page1, "Tweet/Reward");
 
         GameObject info = Host.NewPrefab("Popups/Info_PopUp");
-        Add(info, "CloseBtn/CloseBtn_Info_PopUp");
-        Text(info, "ShowText");
+        Child(info, "CloseBtn/CloseBtn_Info_PopUp");
+        AddText(info, "ShowText");
         info.AddComponent<InfoPopUp>();
     }
 
@@ -163,12 +109,6 @@ public class ShopSettingsTests : GameTest
             Console.SetOut(output);
         }
         return log.ToString();
-    }
-
-    static void Press(KeyCode key, int frames = 1)
-    {
-        Host.PressKey(key);
-        Host.Step(frames);
     }
 
     #endregion
@@ -241,7 +181,7 @@ public class ShopSettingsTests : GameTest
         {
             if (level == SceneNames.Credits.ToString())
             {
-                GameObject back = Add(null, "Credits/BackButton_Menu");
+                GameObject back = Child(null, "Credits/BackButton_Menu");
                 back.transform.parent.gameObject.AddComponent<CreditsScript>().backButton = back.transform;
             }
             if (level == SceneNames.Garage_Small.ToString())
@@ -374,10 +314,10 @@ public class ShopSettingsTests : GameTest
         GameManager game = Boot();
         GameObject popup = Host.NewPrefab("Popups/Shop_Popup");
         for (int i = 1; i <= 4; i++)
-            Add(popup, "pack" + i);
-        Add(popup, AllButtons.CloseButton_ShopPopup.ToString());
+            Child(popup, "pack" + i);
+        Child(popup, AllButtons.CloseButton_ShopPopup.ToString());
         popup.AddComponent<ShopPopup>();
-        Host.NewPrefab("Popups/" + PopupNames.LevelFailedContinue_Popup).AddComponent<GenericPopup>();
+        AddPopup<GenericPopup>(PopupNames.LevelFailedContinue_Popup.ToString());
         GameStatus status = game.GetGameStatus();
         status.savedProperties.coinsGlobal = 10;
 

@@ -16,128 +16,92 @@ public class UpgradesTests : GameTest
 
     #region Stage and prefabs
 
-    // The child at path under parent, made (with its parents) where missing.
-    static GameObject Make(GameObject parent, string path)
-    {
-        GameObject go = parent;
-        foreach (string name in path.Split('/'))
-        {
-            Transform found = go.transform.Find(name);
-            if (found == null)
-            {
-                GameObject made = new GameObject(name);
-                made.transform.parent = go.transform;
-                found = made.transform;
-            }
-            go = found.gameObject;
-        }
-        return go;
-    }
-
-    static TextMesh Text(GameObject parent, string path)
-    {
-        return Make(parent, path).AddComponent<TextMesh>();
-    }
-
     static GameObject[] Covers(GameObject parent)
     {
         GameObject[] covers = new GameObject[4];
         for (int i = 0; i < 4; i++)
-            covers[i] = Make(parent, "Cover_" + i);
+            covers[i] = Child(parent, "Cover_" + i);
         return covers;
     }
 
-    // What the garage scene holds: the menu camera and platform, and the menu truck's Body with a body per form and upgrade.
+    // The garage scene's menu stage, with the suspensions and the menu truck's Body holding a body per form and upgrade.
     static void BuildStage()
     {
-        new GameObject("MenuCamera").AddComponent<Animator>();
-        new GameObject("RoundPlatform").AddComponent<Animator>();
-        foreach (string name in new[] { "Projector", "LevelSelect_CylinderNo1", "LevelSelect_CylinderNo2", "PopUpToRotate" })
-            new GameObject(name);
-        foreach (string wheel in new[] { "FL", "FR", "BL", "BR" })
-            new GameObject("Truck_Suspension_" + wheel).AddComponent<Animator>();
-        GameObject body = Make(new GameObject("Truck_Holder"), "Truck/Body");
-        List<string> bodies = new List<string> { "stock_U0" };
-        foreach (string car in new[] { "monster", "polycarbonate", "speedster" })
-            bodies.AddRange(new[] { car + "_U0", car + "_U1", car + "_U2" });
-        foreach (string name in bodies)
+        BuildMenuStage(body =>
         {
-            GameObject form = Make(body, name);
-            form.AddComponent<SkinnedMeshRenderer>().materials = new Material[2];
-            form.AddComponent<Animator>();
-            form.AddComponent<TruckAnimationStandIn>();
-        }
-        body.AddComponent<TruckUpgradeCheck>();
-        new GameObject("MenuScriptsHolder").AddComponent<MenuController>();
+            foreach (string wheel in new[] { "FL", "FR", "BL", "BR" })
+                new GameObject("Truck_Suspension_" + wheel).AddComponent<Animator>();
+            List<string> bodies = new List<string> { "stock_U0" };
+            foreach (string car in new[] { "monster", "polycarbonate", "speedster" })
+                bodies.AddRange(new[] { car + "_U0", car + "_U1", car + "_U2" });
+            foreach (string name in bodies)
+            {
+                GameObject form = Child(body, name);
+                form.AddComponent<SkinnedMeshRenderer>().materials = new Material[2];
+                form.AddComponent<Animator>();
+            }
+            body.AddComponent<BodyAnimations>();
+            body.AddComponent<TruckUpgradeCheck>();
+        });
     }
 
     static void AddPrefabs()
     {
-        GameObject nav = Host.NewPrefab("MenuInterfaces/NavigationBar");
-        foreach (string name in new[] { "ExperienceText", "CoinsText", "TruckNameText", "PathText" })
-            Text(nav, name);
-        Make(nav, "AlignLeft/NavigationLeft/BackButtonHolder/BackButton_Menu");
-        nav.AddComponent<Animator>();
-        nav.AddComponent<NavigationBarScript>();
+        AddNavigationBarPrefab();
 
         GameObject u1 = Host.NewPrefab("MenuInterfaces/Upgrades1");
-        Make(u1, "AlignLeft/LeftSide/Upgrade/UpgradeButton_Upgrades");
-        Make(u1, "AlignLeft/PreviousCarButton_Upgrades");
-        Make(u1, "AlignRight/RightSide/NextUpgrades/NextButton_Upgrades");
-        Make(u1, "AlignRight/NextCarButton_Upgrades");
-        GameObject guide = Make(u1, "Guide");
+        Child(u1, "AlignLeft/LeftSide/Upgrade/UpgradeButton_Upgrades");
+        Child(u1, "AlignLeft/PreviousCarButton_Upgrades");
+        Child(u1, "AlignRight/RightSide/NextUpgrades/NextButton_Upgrades");
+        Child(u1, "AlignRight/NextCarButton_Upgrades");
+        GameObject guide = Child(u1, "Guide");
         GameObject[] covers1 = Covers(u1);
         Upgrades1Controller upgrades1 = u1.AddComponent<Upgrades1Controller>();
         upgrades1.coverGo = covers1;
         upgrades1.Guide = guide;
 
-        GameObject menu = Host.NewPrefab("MenuInterfaces/Upgrades2_Menu");
-        Make(menu, "CenterElements/UpgradeSecondUpgrades/UpgradesButton_Upgrades2");
-        Make(menu, "CenterElements/Skins_Button/SkinsButton_Upgrades2");
-        Make(menu, "CenterElements/Store_Button/StoreButton_Upgrades2");
-        Make(menu, "CenterElements/NextSecondUpgrades/NextButton_Upgrades2");
-        menu.AddComponent<Animator>();
+        AddUpgradesMenuPrefab();
 
         GameObject u2 = Host.NewPrefab("MenuInterfaces/Upgrades2");
-        Make(u2, "AlignLeft/LeftSide/PreviousCarUpgrades/PreviousCarButton_Upgrades");
-        Make(u2, "AlignRight/RightSide/NextCarUpgrades/NextCarButton_Upgrades");
-        GameObject panel = Make(u2, "AlignRight/RightSide/PrefabUpgrades");
+        Child(u2, "AlignLeft/LeftSide/PreviousCarUpgrades/PreviousCarButton_Upgrades");
+        Child(u2, "AlignRight/RightSide/NextCarUpgrades/NextCarButton_Upgrades");
+        GameObject panel = Child(u2, "AlignRight/RightSide/PrefabUpgrades");
         for (int tier = 1; tier <= 2; tier++)
         {
-            GameObject changing = Make(panel, "Upgrades_" + tier + "_Holder/ChangingObjects_" + tier);
+            GameObject changing = Child(panel, "Upgrades_" + tier + "_Holder/ChangingObjects_" + tier);
             for (int i = 0; i < 4; i++)
-                Make(changing, "Upgrade_" + i);
-            Text(changing, "PriceText");
-            Text(changing, "PowerText");
-            Make(changing, "SelectedUpgrade");
-            Make(changing, "UpgradeButton").AddComponent<BoxCollider>();
-            GameObject texture = Make(changing, "UpgradeTexture");
+                Child(changing, "Upgrade_" + i);
+            AddText(changing, "PriceText");
+            AddText(changing, "PowerText");
+            Child(changing, "SelectedUpgrade");
+            Child(changing, "UpgradeButton").AddComponent<BoxCollider>();
+            GameObject texture = Child(changing, "UpgradeTexture");
             texture.AddComponent<SpriteRenderer>();
             texture.AddComponent<UpgradeTexture>().upgrades = new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
-            Make(panel, "Upgrades_" + tier + "_Locked");
+            Child(panel, "Upgrades_" + tier + "_Locked");
         }
         GameObject[] covers2 = Covers(u2);
         u2.AddComponent<Animator>();
         u2.AddComponent<Upgrades2Controller>().coverGo = covers2;
 
         GameObject preview = Host.NewPrefab("MenuInterfaces/Upgrades2_Preview");
-        Make(preview, "AlignRight/RightSide/Buy/BuyButton_BG");
-        Make(preview, "AlignLeft/LeftSide/Cancel/CancelButton_BG");
+        Child(preview, "AlignRight/RightSide/Buy/BuyButton_BG");
+        Child(preview, "AlignLeft/LeftSide/Cancel/CancelButton_BG");
         foreach (string name in new[] { "PriceNumberText", "UpgradeTitleText", "BuyButtonText" })
-            Text(preview, name);
-        Make(preview, "PlaceArrowHere");
+            AddText(preview, name);
+        Child(preview, "PlaceArrowHere");
         preview.AddComponent<Animator>();
 
         GameObject skins = Host.NewPrefab("MenuInterfaces/Skins");
-        GameObject holder = Make(skins, "AlignRight/RightSide/PrefabUpgrades/Upgrades_1_Holder");
+        GameObject holder = Child(skins, "AlignRight/RightSide/PrefabUpgrades/Upgrades_1_Holder");
         for (int i = 0; i < 9; i++)
         {
-            Make(holder, "Texture_" + i + "_ButtonHolder/Cover");
-            Make(holder, "Texture_" + i + "_ButtonHolder/SkinButton_" + i).AddComponent<BoxCollider>();
-            Make(holder, "Texture_" + i + "_ButtonHolder/Selected");
+            Child(holder, "Texture_" + i + "_ButtonHolder/Cover");
+            Child(holder, "Texture_" + i + "_ButtonHolder/SkinButton_" + i).AddComponent<BoxCollider>();
+            Child(holder, "Texture_" + i + "_ButtonHolder/Selected");
         }
-        Make(skins, "AlignLeft/LeftSide/PreviousCarUpgrades");
-        Make(skins, "AlignRight/RightSide/NextCarUpgrades");
+        Child(skins, "AlignLeft/LeftSide/PreviousCarUpgrades");
+        Child(skins, "AlignRight/RightSide/NextCarUpgrades");
         skins.AddComponent<Animator>();
         skins.AddComponent<SkinsPrefabManager>().buttonHolder = holder.transform;
 
@@ -149,10 +113,10 @@ public class UpgradesTests : GameTest
     static T Popup<T>(string name, params string[] buttons) where T : GenericPopup
     {
         GameObject popup = Host.NewPrefab("Popups/" + name);
-        TextMesh text = Text(popup, "StoryText");
+        TextMesh text = AddText(popup, "StoryText");
         text.gameObject.AddComponent<RetroPrinterScriptBasic>();
         foreach (string button in buttons)
-            Make(popup, "AlignCenter/CloseButtonHolder/" + button);
+            Child(popup, "AlignCenter/CloseButtonHolder/" + button);
         T script = popup.AddComponent<T>();
         typeof(T).GetField("storyText").SetValue(script, text);
         return script;
@@ -180,12 +144,6 @@ public class UpgradesTests : GameTest
     static void Seconds(float seconds)
     {
         Host.Step((int)(seconds * 30) + 1);
-    }
-
-    static void Press(KeyCode key)
-    {
-        Host.PressKey(key);
-        Host.Step(1);
     }
 
     static void Click(string name)
@@ -495,23 +453,5 @@ public class UpgradesTests : GameTest
             game.GetGameStatus().SaveGameStatus();
         }
         Assert.Null(Host.LastException);
-    }
-}
-
-// Plays the menu truck's animator states as its controller would: a reverse ends in Idle, a transform runs CarTransform.
-public class TruckAnimationStandIn : MonoBehaviour
-{
-    int seen;
-
-    void Update()
-    {
-        Animator animator = GetComponent<Animator>();
-        for (; seen < animator.Triggers.Count; seen++)
-        {
-            if (animator.Triggers[seen] == "ReverseTransform")
-                animator.Play("Idle");
-            if (animator.Triggers[seen] == "StartTransform")
-                animator.Play("CarTransform");
-        }
     }
 }
