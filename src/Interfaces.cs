@@ -51,6 +51,7 @@ public interface ILoader
     void LoadInterfaceInNewScene(SceneNames sceneName, GUIInterfaceNames interfaceName, bool autotransition = true, LoadingDirection direction = LoadingDirection.Default);
     void LoadPopup(string popupName, GameObject parent);
     void TriggerInterfaceWasLoadedEvent(string currentLoadedInterface);
+    void TriggerPopupWasClosedEvent(GameObject parent);
 }
 
 public delegate void PositiveTransitionDone();

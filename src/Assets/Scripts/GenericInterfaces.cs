@@ -70,10 +70,9 @@ public class GenericPopup : MonoBehaviour
         DisablePopup();
         DestroyPopup();
 
-        AssetsLoaderManager assetsLoader = loader as AssetsLoaderManager;
-        if (assetsLoader != null)
+        if (loader != null)
         {
-            assetsLoader.TriggerPopupWasClosedEvent(parent);
+            loader.TriggerPopupWasClosedEvent(parent);
         }
     }
 
