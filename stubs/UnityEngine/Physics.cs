@@ -1,4 +1,5 @@
-// Stand-in for Unity's engine: colliders, rigidbodies, rays, bounds and layers. No physics runs: values are kept, raycasts hit nothing.
+// Stand-in for Unity's engine: colliders, rigidbodies, rays, bounds and layers. No physics runs: values are kept; raycasts test rays against enabled colliders' bounds
+// (wheel colliders are not hit, as in Unity).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -117,19 +118,58 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = new RaycastHit();
-            return false;
+            bool found = false;
+            foreach (Object item in Object.FindObjectsOfType(typeof(Collider)))
+            {
+                Collider collider = (Collider)item;
+                float distance;
+                if (!collider.enabled || collider is WheelCollider || (layerMask & (1 << collider.gameObject.layer)) == 0 || !Enters(ray, collider.bounds, out distance))
+                    continue;
+                if (distance <= maxDistance && (!found || distance < hitInfo.distance))
+                {
+                    found = true;
+                    hitInfo = new RaycastHit { collider = collider, distance = distance, point = ray.GetPoint(distance), normal = -ray.direction };
+                }
+            }
+            return found;
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, ~0);
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
+        }
+
+        // Slab test: the distance along the ray at which it enters the box (0 when it starts inside).
+        private static bool Enters(Ray ray, Bounds box, out float distance)
+        {
+            float[] origins = { ray.origin.x, ray.origin.y, ray.origin.z };
+            float[] directions = { ray.direction.x, ray.direction.y, ray.direction.z };
+            float[] mins = { box.min.x, box.min.y, box.min.z };
+            float[] maxs = { box.max.x, box.max.y, box.max.z };
+            float near = 0f, far = float.PositiveInfinity;
+            for (int axis = 0; axis < 3; axis++)
+            {
+                float origin = origins[axis], direction = directions[axis];
+                if (Mathf.Abs(direction) < 1e-6f)
+                {
+                    if (origin < mins[axis] || origin > maxs[axis])
+                    {
+                        distance = 0f;
+                        return false;
+                    }
+                    continue;
+                }
+                float t1 = (mins[axis] - origin) / direction, t2 = (maxs[axis] - origin) / direction;
+                near = Mathf.Max(near, Mathf.Min(t1, t2));
+                far = Mathf.Min(far, Mathf.Max(t1, t2));
+            }
+            distance = near;
+            return near <= far;
         }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius)

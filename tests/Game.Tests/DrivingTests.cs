@@ -31,7 +31,7 @@ public class DrivingTests : GameTest
         }
         truck = GameObject.Find("Truck");
         truck.transform.Find("Body").gameObject.AddComponent<BodyAnimations>();
-        truck.AddComponent<BoxCollider>();
+        truck.AddComponent<BoxCollider>().center = new Vector3(0f, 1f, 0f); // the body, above the wheels
         Host.Step(frames);
         GameObject ui = GameObject.Find("InGameInterface(Clone)");
         hud = ui != null ? ui.GetComponent<InGameInterfaceController>() : null;

@@ -153,7 +153,7 @@ public abstract class GameTest : IDisposable
 
     // What a level scene ("Pack{p}_World{w}_Level{l}") holds for LevelController and the truck, and the prefabs the level loads:
     // "Interfaces/InGameInterface" (the HUD), "Interfaces/TimeCounter" (the 3-2-1 count, which ends in its "Done" state 3 s after
-    // it shows) and the remote's hand (GameManager.joyHandPre, set once Boot has made the GameManager). Coins are named and tagged "Coins".
+    // it shows) and the remote's hand (GameManager.joyHandPre, set once Boot has made the GameManager). Coins are named and tagged "Coins"; the finish is 100 units ahead.
     protected static GameObject BuildLevel(int coins = 3)
     {
         AddInGameInterfacePrefab();
@@ -226,6 +226,7 @@ public abstract class GameTest : IDisposable
         }
         GameObject finish = new GameObject("Finish");
         finish.tag = "Finish";
+        finish.transform.position = new Vector3(0f, 0f, 100f);
         finish.AddComponent<BoxCollider>().isTrigger = true;
 
         new GameObject("LevelController").AddComponent<LevelController>();
@@ -251,6 +252,7 @@ public abstract class GameTest : IDisposable
     static void AddInGameInterfacePrefab()
     {
         GameObject hud = Host.NewPrefab("Interfaces/InGameInterface");
+        hud.transform.position = new Vector3(0f, 100f, 0f); // away from the track, as the GUI camera's interfaces are
         foreach (string text in new[] { "HealthText", "CoinsText", "TimeText", "XPText", "LevelNameText" })
             Child(hud, text).AddComponent<TextMesh>();
         Child(hud, "Health_Bar");

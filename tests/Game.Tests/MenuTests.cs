@@ -50,10 +50,13 @@ public class MenuTests : GameTest
         return stage;
     }
 
-    // The button at path under prefab, its holder (the button's parent) at x.
+    // The button at path under prefab, with its collider on layer Buttons, its holder (the button's parent) at x.
     static void ButtonAt(GameObject prefab, string path, float x)
     {
-        Child(prefab, path).transform.parent.position = new Vector3(x, 0f, 0f);
+        GameObject button = Child(prefab, path);
+        button.transform.parent.position = new Vector3(x, 0f, 0f);
+        button.AddComponent<BoxCollider>();
+        button.layer = LayerMask.NameToLayer("Buttons");
     }
 
     // The remote's hand, the title screen (Play at x -2, Settings at x 2), its popups (No at x -1, Yes at x 1), the navigation bar and the reward popup.
@@ -138,6 +141,25 @@ public class MenuTests : GameTest
         Assert.Null(GameObject.Find("TitleScreen"));
         Assert.NotNull(GameObject.Find("Settings"));
         Assert.Equal(MenuInterfaces.Settings, MenuController.Instance.GetCurrentInterface());
+        Assert.Null(Host.LastException);
+    }
+
+    [Fact]
+    public void MouseClickOnTheSettingsButtonOpensSettings()
+    {
+        GameManager game = StartMenu();
+        // The GUI camera, ten units in front of the interfaces, given to the input as the intro's IntroDone gives it.
+        CameraManagerGlobal.guiCamera.transform.position = new Vector3(0f, 0f, -10f);
+        game.GetInputManager().SetCamera(CameraManagerGlobal.guiCamera);
+        Vector3 settings = CameraManagerGlobal.guiCamera.WorldToScreenPoint(Find(GameObject.Find("TitleScreen"), "SettingsButton_TitleScreen").transform.position);
+
+        Host.SetMouse(settings, true);
+        Host.Step(1);
+        Host.SetMouse(settings, false);
+        Host.Step(1);
+        Assert.True(AnimatorOf("MenuCamera").WasTriggered("StartSettings"));
+        Host.Step(31);
+        Assert.NotNull(GameObject.Find("Settings"));
         Assert.Null(Host.LastException);
     }
 

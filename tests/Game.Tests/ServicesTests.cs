@@ -141,19 +141,42 @@ public class ServicesTests : GameTest
     }
 
     [Fact]
-    public void InputManagerRaisesItsEventsToASubscriber()
+    public void AClickReachesTheNearestEnabledButtonOnItsRay()
     {
         InputManager input = new GameObject("Input").AddComponent<InputManager>();
-        input.SetCamera(new GameObject("Camera").AddComponent<Camera>());
-        GameObject button = new GameObject("PlayButton_TitleScreen");
+        Camera camera = new GameObject("Camera").AddComponent<Camera>();
+        camera.transform.position = new Vector3(0f, 0f, -10f);
+        input.SetCamera(camera);
+        BoxCollider near = Button("Near", 0f), far = Button("Far", 5f);
         List<string> seen = new List<string>();
-        input.onButtonUp += b => seen.Add("up " + b.name);
-        input.onScreenTouch += p => seen.Add("touch " + p);
-        Host.SetMouse(new Vector3(10, 20, 0), true);
-        Host.Step(1);
-        input.TriggerButtonUpEvent(button);
+        input.onButtonDown += b => seen.Add(b.name);
+        input.onScreenTouch += p => seen.Add("touch");
+        Vector3 centre = camera.WorldToScreenPoint(Vector3.zero);
+        Action click = () =>
+        {
+            Host.SetMouse(centre, true);
+            Host.Step(1);
+            Host.SetMouse(centre, false);
+            Host.Step(1);
+        };
 
-        Assert.Equal(new[] { "touch (10.0, 20.0)", "up PlayButton_TitleScreen" }, seen);
+        click();
+        near.enabled = false; // as the level select locks a pack
+        click();
+        near.enabled = true;
+        near.gameObject.layer = LayerMask.NameToLayer("Default");
+        click();
+        far.enabled = false;
+        click();
+        Assert.Equal(new[] { "touch", "Near", "touch", "Far", "touch", "Far", "touch" }, seen);
+    }
+
+    static BoxCollider Button(string name, float z)
+    {
+        GameObject button = new GameObject(name);
+        button.transform.position = new Vector3(0f, 0f, z);
+        button.layer = LayerMask.NameToLayer("Buttons");
+        return button.AddComponent<BoxCollider>();
     }
 }
 
