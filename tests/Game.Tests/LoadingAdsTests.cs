@@ -129,8 +129,8 @@ public class LoadingAdsTests : GameTest, IDisposable
         AdvertisementManager ads = game.AdvertisementManagerAds;
         Assert.Equal("APPLOVIN,CHARTBOOST,ADCOLONY | ADCOLONY,APPLOVIN,CHARTBOOST", Order(ads));
 
-        ads.ShowInterstitial();
-        Assert.Contains("NU AM RECLAMA", log.ToString());
+        // The boot's full screen ad: none is ready, so the boot goes on.
+        Assert.Matches("SHOW FULL SCREEN AD\\s+ShowIntestitial\\s+NU AM RECLAMA", log.ToString());
 
         bool? reward = null;
         Assert.False(ads.AreRewardVideoAvailable());
@@ -160,34 +160,49 @@ public class LoadingAdsTests : GameTest, IDisposable
 
     #region Publisher video, logo and intro (jobs 20, 22)
 
-    [Fact]
-    public void PublisherVideoThenTheLogoThenTheGameGoesOn()
+    // The boot with showLogo ticked and the logo prefab set (its animation ends with LogoClosed's event), past its first frame.
+    static GameManager BootWithLogo(bool showVideo)
     {
         GameObject logoPrefab = Host.NewPrefab("DeveloperLogo");
         logoPrefab.AddComponent<LogoClosed>();
         GameManager game = Boot(0);
         game.showLogo = true;
+        game.showVideo = showVideo;
         game.logo = logoPrefab;
-        Host.Step(40);
+        Host.Step(1);
+        return game;
+    }
+
+    [Fact]
+    public void TheBootShowsTheLogoAndHandsOverOnceItCloses()
+    {
+        GameManager game = BootWithLogo(false);
         int handedOver = 0;
         game.GetAssetLoader().onInterfaceWasLoaded += name => handedOver++;
-        VideoManager video = game.gameObject.AddComponent<VideoManager>();
-        game.SetVideoManager(video);
-
-        game.SendMessage("ShowPublisherVideo");
-        Host.Step(1);
-        Assert.Contains("Handheld.PlayFullScreenMovie file://" + Application.streamingAssetsPath + "/NuOxy.mp4", log.ToString());
-        Assert.False(video);
+        Host.Step(90);
         Assert.Contains("Logo shown", log.ToString());
         GameObject logo = GameObject.Find("DeveloperLogo(Clone)");
+        Assert.NotNull(logo);
         Assert.Equal(0, handedOver);
 
-        // The logo's animation ends with this event.
         logo.SendMessage("TriggerLogoClosed");
-        Host.Step(40);
+        Host.Step(90);
         Assert.Null(game.GetLogoManager());
         Assert.Null(game.GetComponent<LogoManager>());
         Assert.Equal(1, handedOver);
+        Assert.Null(Host.LastException);
+    }
+
+    [Fact]
+    public void ThePublisherVideoPlaysBeforeTheLogo()
+    {
+        typeof(VideoManager).GetField("triggered", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        GameManager game = BootWithLogo(true);
+        string shown = log.ToString();
+        int video = shown.IndexOf("Handheld.PlayFullScreenMovie file://" + Application.streamingAssetsPath + "/NuOxy.mp4");
+        Assert.InRange(video, 0, shown.IndexOf("Logo shown"));
+        Assert.False(game.GetComponent<VideoManager>());
+        Assert.NotNull(GameObject.Find("DeveloperLogo(Clone)"));
         Assert.Null(Host.LastException);
     }
 

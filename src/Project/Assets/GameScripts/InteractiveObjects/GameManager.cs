@@ -88,6 +88,7 @@ public class GameManager : Singleton<GameManager>
         if (cloudSave == true) SetCloudSaveManager(new CloudSaveManager());
         if (multilanguage == true) SetTextManager(new TextManager());
         if (showLogo == true) SetLogoManger(gameObject.AddComponent<LogoManager>());
+        if (showVideo == true) SetVideoManager(gameObject.AddComponent<VideoManager>());
         SetSaveManager(new SaveManager());
         SetAssetLoader(gameObject.AddComponent<AssetsLoaderManager>());
         SetTweenAnimation(new TweenManager());
@@ -99,6 +100,8 @@ public class GameManager : Singleton<GameManager>
 
         textManager.ReadXML("GameTextXML");
         StartGameManager();
+        if (useVideo == true) ShowPublisherVideo();
+        else if (useLogo == true) ShowDeveloperLogo();
 
     }
     void OnEneble()
@@ -343,6 +346,7 @@ public class GameManager : Singleton<GameManager>
                 {
 
                     Debug.Log("SHOW FULL SCREEN AD");
+                    AdvertisementManagerAds.ShowInterstitial();
                     adClosed = true;
                     videoClosed = true;
                     AdmobAd.Instance().DisableAd();
@@ -397,6 +401,7 @@ public class GameManager : Singleton<GameManager>
 
     void ShowDeveloperLogo()
     {
+        logoClosed = false;
         Instantiate(logo);
         logoManager.onLogoAnimationComplete += LogoAnimationIsComplete;
         logoManager.ShowLogo();
