@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // Job 3: texts in the player's language (LanguageComponent, LanguageChecker, LanguageDetection, TextManager's fitting).
-// The texts file holds English only.
+// The texts file holds English and each language LanguageDetection returns.
 public class LanguageTests : GameTest
 {
     // A text mesh with the collider its text must fit in, as the interface prefabs hold.
@@ -71,7 +71,7 @@ public class LanguageTests : GameTest
     }
 
     [Fact]
-    public void DeviceLanguageWithoutTranslationsTakesTheCodesOwnErrorPath()
+    public void FrenchDeviceBootsInFrenchAndItsLabelsShowTheFrenchTexts()
     {
         Host.SystemLanguage = SystemLanguage.French;
         GameManager game = Boot();
@@ -80,23 +80,59 @@ public class LanguageTests : GameTest
             Assert.Equal((int)SuportedLanguages.FR, game.GetGameStatus().savedProperties.language);
             Assert.Equal(SuportedLanguages.FR, TextManager.currentLanguage);
 
-            // No French column: GetText throws, the component's coroutine logs it and the mesh keeps its text.
-            TextMesh mesh = Label("PopupText", 0.1f, 2f, 1f);
-            mesh.gameObject.AddComponent<LanguageComponent>().textId = TextIds.popup_id;
+            TextMesh mesh = Label("ShopTitle", 0.1f, 2f, 1f);
+            mesh.gameObject.AddComponent<LanguageComponent>().textId = TextIds.shop_id;
             Host.Step(5);
-            Assert.IsType<NullReferenceException>(Host.LastException);
-            Assert.Equal("popup_id does not have a valid translation in FR", Host.LastException.Message);
-            Assert.Equal("", mesh.text);
+            Assert.Equal("Boutique", mesh.text);
+            Assert.Null(Host.LastException);
+        }
+        finally
+        {
+            TextManager.currentLanguage = SuportedLanguages.EN;
+        }
+    }
+
+    [Fact]
+    public void JapaneseTextIsWrappedByCharactersToFitItsBox()
+    {
+        Host.SystemLanguage = SystemLanguage.Japanese;
+        TextManager texts = new TextManager();
+        texts.ReadXML("GameTextXML");
+        texts.SetCurrentLanguage(LanguageDetection.GetDeviceLanguage());
+        TextMesh mesh = Label("TutorialText", 0.1f, 2f, 1f);
+        try
+        {
+            // No spaces to split at: TextManager's JP/CN branch breaks the lines between characters, and loses none.
+            texts.GetTextToMatchCollider(TextIds.heliTutorial_id.ToString(), mesh);
+            string text = texts.GetText(TextIds.heliTutorial_id.ToString());
+            Assert.DoesNotContain(" ", text);
+            Assert.Contains("\n", mesh.text);
+            Assert.Equal(text, mesh.text.Replace(" ", "").Replace("\n", ""));
+            Assert.True(mesh.renderer.bounds.size.x <= mesh.collider.bounds.size.x);
+            Assert.True(mesh.renderer.bounds.size.y <= mesh.collider.bounds.size.y);
+        }
+        finally
+        {
+            TextManager.currentLanguage = SuportedLanguages.EN;
+        }
+    }
+
+    [Fact]
+    public void ALanguageWithoutItsColumnTakesTheCodesOwnErrorPath()
+    {
+        TextManager texts = new TextManager();
+        texts.ReadXML("GameTextXML");
+
+        try
+        {
+            // PT (reached by LanguageChecker's cycling) has a branch in GetText but no column in the file.
+            texts.SetCurrentLanguage(SuportedLanguages.PT);
+            Exception error = Assert.Throws<NullReferenceException>(() => texts.GetText(TextIds.shop_id.ToString()));
+            Assert.Equal("shop_id does not have a valid translation in PT", error.Message);
 
             // SV, TH, PL and AR have no branch in GetText: it answers an empty text.
-            game.GetTextmanager().SetCurrentLanguage(SuportedLanguages.SV);
-            Assert.Equal("", game.GetTextmanager().GetText(TextIds.shop_id.ToString()));
-
-            // Other device languages map as LanguageDetection says; anything unknown is English.
-            Host.SystemLanguage = SystemLanguage.Japanese;
-            Assert.Equal(SuportedLanguages.JP, LanguageDetection.GetDeviceLanguage());
-            Host.SystemLanguage = SystemLanguage.Unknown;
-            Assert.Equal(SuportedLanguages.EN, LanguageDetection.GetDeviceLanguage());
+            texts.SetCurrentLanguage(SuportedLanguages.SV);
+            Assert.Equal("", texts.GetText(TextIds.shop_id.ToString()));
         }
         finally
         {
