@@ -253,6 +253,47 @@ public class DrivingTests : GameTest
     }
 
     [Fact]
+    public void HoldingFireInTheGunFormShootsBulletsThatWearDownAndBlowUpAnObstacleAhead()
+    {
+        PlayerPrefs.SetInt("FirstGun", 1);
+        StartLevel();
+        Transform gun = truck.transform.Find("FindTargetGun");
+        gun.localPosition = new Vector3(0f, 1f, 1f);
+        GameObject barrel = Barrel();
+        barrel.layer = LayerMask.NameToLayer("DynamicObjects");
+        barrel.transform.position = new Vector3(0f, 1f, 20f);
+        DynamicObject target = barrel.GetComponent<DynamicObject>();
+        target.objectLife = 1000;
+
+        // The truck has no gun.
+        Host.HoldKey(KeyCode.Return, true);
+        Host.Step(30);
+        Host.HoldKey(KeyCode.Return, false);
+        Host.Step(1);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(BulletLaser)));
+        Assert.Equal(1000, target.objectLife);
+
+        game.GetInputManager().TriggerButtonDownEvent(TransformButton("GunButton"));
+        Host.Step(120);
+        Assert.True(truck.GetComponent<FireTruck>().enabled);
+        // The input is read a frame after the key goes down; the first bullet leaves the gun with the muzzle flash.
+        Host.HoldKey(KeyCode.Return, true);
+        Host.Step(2);
+        Assert.Equal(gun.position, UnityEngine.Object.FindObjectOfType<BulletLaser>().transform.position);
+        Assert.Equal(gun.position, GameObject.Find("GunMuzzle(Clone)").transform.position);
+        Host.Step(1);
+        Assert.Equal(600, target.objectLife);
+
+        // Half a second of fire in all: each bullet takes 400, the third blows the barrel up.
+        Host.Step(12);
+        Host.HoldKey(KeyCode.Return, false);
+        Assert.Equal(0, target.objectLife);
+        Assert.False(barrel.collider.enabled);
+        Assert.NotNull(GameObject.Find("Explosion_Fire(Clone)"));
+        NoErrors();
+    }
+
+    [Fact]
     public void AHintZoneLightsTheFormItAsksForAndOffersTheTransformTutorialOnce()
     {
         AddPopup<GenericPopup>("Tutorial_Transform");

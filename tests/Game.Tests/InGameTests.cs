@@ -319,8 +319,9 @@ public class InGameTests : GameTest
         Assert.Null(Host.LastException);
     }
 
-    [Fact]
-    public void TheLastLevelEndsWithTheGameCompletedStory()
+    // The last level (Pack 4, World 2, Level 4), finished after the pack's other worlds: its story popup (also carrying the game completed popup's menu button) shows.
+    // The scenes loaded from then on are listed.
+    static List<string> FinishTheLastLevel(out GameManager game)
     {
         PlayerPrefs.SetInt("FirstMoveGuide", 1);
         GameObject story = AddPopup<StoryTellingPopupLevel>(PopupNames.StoryTelling_PopupLevel.ToString(),
@@ -330,16 +331,43 @@ public class InGameTests : GameTest
         text.AddComponent<RetroPrinterScriptBasic>();
         story.AddComponent<InGameGameCompletedPopUp>();
         List<string> scenes = AddLoadingScreen();
-        GameManager game = BootInLevel(150, status => status.SetCurrentLevel(4, 2, 4));
+        game = BootInLevel(150, status =>
+        {
+            status.SetCurrentLevel(4, 2, 4);
+            status.AllPacks[4].worlds[0].done = status.AllPacks[4].worlds[1].done = true;
+        });
 
         Touch(GameObject.Find("Finish"));
         Host.Step(60);
+        return scenes;
+    }
+
+    [Fact]
+    public void TheLastLevelEndsWithTheGameCompletedStory()
+    {
+        GameManager game;
+        List<string> scenes = FinishTheLastLevel(out game);
         Assert.True(game.GetGameStatus().AllPacks[4].worlds[2].levels[4].levelDone);
         Assert.Equal(game.GetTextmanager().GetText(TextIds.popup_id.ToString()), Text("PopupText"));
         Assert.Null(GameObject.Find(PopupNames.LevelCompleted_Popup.ToString()));
         Click(AllButtons.MenuButton_InGameGameCompletedPopup.ToString());
         Host.Step(60);
         Assert.Equal(new[] { SceneNames.TitleScreen.ToString() }, scenes);
+        Assert.Null(Host.LastException);
+    }
+
+    [Fact]
+    public void ClosingTheLastStoryTakesTheFinishedGameToTheGarage()
+    {
+        GameManager game;
+        List<string> scenes = FinishTheLastLevel(out game);
+        Click(AllButtons.CloseButton_StoryPopup.ToString());
+        Host.Step(60);
+        Assert.Null(GameObject.Find(PopupNames.StoryTelling_PopupLevel.ToString()));
+        Assert.Equal(new[] { SceneNames.Garage_Small.ToString() }, scenes);
+        Assert.True(game.GetGameStatus().gameDone);
+        Assert.True(GameStatus.introIsPlaying);
+        Assert.Equal(MenuInterfaces.Null, game.GetInterfaceToLoad());
         Assert.Null(Host.LastException);
     }
 

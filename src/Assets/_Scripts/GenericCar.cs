@@ -233,9 +233,33 @@ public class GenericCar : MonoBehaviour, ICar
 
 #region FireTruck
 
-// Slot 1: the truck with the gun. Drives like the truck.
+// Slot 1: the truck with the gun. Drives like the truck; while fire is held it shoots a BulletLaser
+// from the gun (FindTargetGun) along the track every fireRate seconds, with the level's gun muzzle flash.
 public class FireTruck : WheelCar
 {
+    const float fireRate = 0.1f;
+    float sinceShot = fireRate;
+
+    public override void Move(UserInput _inputReader)
+    {
+        base.Move(_inputReader);
+        sinceShot += Time.deltaTime;
+        if (!_inputReader.fire || LevelController.carDead || sinceShot < fireRate)
+        {
+            return;
+        }
+
+        sinceShot = 0f;
+        Transform gun = transform.FindChild("FindTargetGun");
+        // The bullet flies along its local up: turned so that its up is the gun's forward.
+        Quaternion alongTrack = gun.rotation * Quaternion.Euler(90f, 0f, 0f);
+        GameObject bullet = new GameObject("BulletLaser");
+        bullet.transform.position = gun.position;
+        bullet.transform.rotation = alongTrack;
+        bullet.AddComponent<BulletLaser>();
+        Destroy(Instantiate(Singleton<LevelController>.Instance.gunMuzzle, gun.position, alongTrack), fireRate / 2);
+    }
+
     public override void Start()
     {
         base.Start();

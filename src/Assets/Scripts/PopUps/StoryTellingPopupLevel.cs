@@ -37,6 +37,10 @@ public class StoryTellingPopupLevel : GenericPopup
         if (button.name == AllButtons.CloseButton_StoryPopup.ToString())
         {
             
+            if (Singleton<GameManager>.Instance.GetGameStatus().gameDone)
+            {
+                Singleton<LevelController>.Instance.LoadNextGameScene();
+            }
             ClosePopup();
             
         }
