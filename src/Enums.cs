@@ -63,6 +63,7 @@ public enum PopupNames
     LevelFailed_Popup,
     LevelFailedContinue_Popup,
     LoadingPrefab,
+    Rate_Popup,
     StoryTelling_Popup,
     StoryTelling_PopupLevel
 }

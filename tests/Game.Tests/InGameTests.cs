@@ -362,26 +362,4 @@ public class InGameTests : GameTest
         Assert.Equal(new[] { SceneNames.EmptyScene.ToString(), SceneNames.TitleScreen.ToString() }, scenes);
         Assert.Null(Host.LastException);
     }
-
-    [Fact]
-    public void TheInfoPopupShowsItsMessageAndClosesToItsParent()
-    {
-        GameManager game = Boot();
-        GameObject info = AddPopup<InfoPopUp>(PopupNames.Info_PopUp.ToString(), "CloseBtn/" + AllButtons.CloseBtn_Info_PopUp);
-        AddText(info, "ShowText");
-        game.joyHandPre = Host.NewPrefab("JoyHand");
-        GameObject shop = new GameObject("Shop");
-        GameObject closed = null;
-        game.GetAssetLoader().onPopupWasClosed += parent => closed = parent;
-
-        game.GetAssetLoader().LoadPopup(PopupNames.Info_PopUp.ToString(), shop);
-        GameObject.Find(PopupNames.Info_PopUp.ToString()).GetComponent<InfoPopUp>().SetText("Purchase failed");
-        Host.Step(60);
-        Assert.Equal("Purchase failed", Text("ShowText"));
-        Assert.Equal(PanelType.InfoPop, GameManager.curPanel);
-        Click(AllButtons.CloseBtn_Info_PopUp.ToString());
-        Assert.Null(GameObject.Find(PopupNames.Info_PopUp.ToString()));
-        Assert.Same(shop, closed);
-        Assert.Null(Host.LastException);
-    }
 }

@@ -270,6 +270,45 @@ public class LevelSelectTests : GameTest
         Assert.Null(Host.LastException);
     }
 
+    [Fact]
+    public void PackStoryClosedByClickGivesTheRemoteBackToTheLevelSelect()
+    {
+        OpenLevelSelect();
+        Host.Step(60);
+        Click("CloseButton_StoryPopup");
+        Host.Step(60);
+        Assert.Null(GameObject.Find("StoryTelling_Popup"));
+        Assert.Equal(PanelType.LevelSelect1, GameManager.curPanel);
+
+        Press(KeyCode.RightArrow, 2);
+        Press(KeyCode.Return, 2);
+        Host.Step(30);
+        Assert.Equal("Pack 2", PathText);
+        Assert.Null(Host.LastException);
+    }
+
+    // After the fifth level, with no story to show, the level select asks for a rating; Later closes it.
+    [Fact]
+    public void RatePopupShowsAfterTheFifthLevelWhenNoStoryShows()
+    {
+        OpenLevelSelect(status =>
+        {
+            NoStory(status);
+            status.savedProperties.currentNumber = 5;
+            RatePopup rate = AddPopup<RatePopup>(PopupNames.Rate_Popup.ToString(), "LaterButton_Upgrades").GetComponent<RatePopup>();
+            rate.storyText = AddText(rate.gameObject, "StoryText");
+            rate.storyText.gameObject.AddComponent<RetroPrinterScriptBasic>();
+        });
+        Host.Step(60);
+        Assert.NotNull(GameObject.Find("Rate_Popup"));
+        Assert.Null(GameObject.Find("StoryTelling_Popup"));
+
+        Click("LaterButton_Upgrades");
+        Host.Step(2);
+        Assert.Null(GameObject.Find("Rate_Popup"));
+        Assert.Null(Host.LastException);
+    }
+
     // The last level of the first pack is finished, as LevelController does it: the next pack opens and the progress is saved.
     static void FinishFirstPack(GameStatus status)
     {

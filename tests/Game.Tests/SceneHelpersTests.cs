@@ -108,19 +108,32 @@ public class SceneHelpersTests : GameTest
     }
 
     [Fact]
-    public void ChangePageOnDragMovesThePageButtonUpOnEachTouch()
+    public void ChangePageOnDragMovesItsPressedButtonTowardTheTouchBetweenItsMargins()
     {
         GameManager game = Boot();
+        IInput input = game.GetInputManager();
         GameObject page = new GameObject("Pages");
         GameObject pageButton = Child(page, "PageButton");
-        page.AddComponent<ChangePageOnDrag>().slideButton = pageButton;
+        ChangePageOnDrag drag = page.AddComponent<ChangePageOnDrag>();
+        drag.slideButton = pageButton;
         Host.Step(1);
+        Vector2 above = CameraManagerGlobal.guiCamera.WorldToScreenPoint(new Vector3(0f, 3f, 0f));
+        Vector2 below = CameraManagerGlobal.guiCamera.WorldToScreenPoint(new Vector3(0f, -3f, 0f));
 
-        game.GetInputManager().TriggerScreenTouchEvent(new Vector2(640f, 360f));
-        float first = pageButton.transform.position.y;
-        game.GetInputManager().TriggerScreenTouchEvent(new Vector2(640f, 100f));
-        Assert.True(first > 0f);
-        Assert.True(pageButton.transform.position.y > first);
+        // Not pressed: a touch leaves it.
+        input.TriggerScreenTouchEvent(above);
+        Assert.Equal(0f, pageButton.transform.position.y);
+
+        // Pressed: it follows the touch, no further than one unit from where it started.
+        input.TriggerButtonPressedEvent(pageButton);
+        for (int i = 0; i < 30; i++)
+            input.TriggerScreenTouchEvent(above);
+        Assert.Equal(1f, pageButton.transform.position.y, 3);
+        Assert.Equal(1f, (float)typeof(ChangePageOnDrag).GetField("valueSlide", System.Reflection.BindingFlags.NonPublic
+            | System.Reflection.BindingFlags.Instance).GetValue(drag), 3);
+        for (int i = 0; i < 60; i++)
+            input.TriggerScreenTouchEvent(below);
+        Assert.Equal(-1f, pageButton.transform.position.y, 3);
     }
 
     [Fact]

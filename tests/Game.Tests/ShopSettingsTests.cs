@@ -213,6 +213,25 @@ public class ShopSettingsTests : GameTest
     }
 
     [Fact]
+    public void SettingsShowTheSavedVolumesAndTheFirstPressOnMusicTurnsItOn()
+    {
+        PlayerPrefs.SetInt("FirstSetting", 1);
+        SaveManager save = new SaveManager();
+        SavedProperties properties = save.Load();
+        properties.musicVolume = 0f;
+        save.Save(properties);
+        AddSettingsPrefab();
+        GameManager game = OpenMenu(MenuInterfaces.Settings);
+        Assert.Null(Find("Music/MusicButton/Open"));
+        Assert.NotNull(Find("Fx/FxButton/Open"));
+
+        Click(game, "MusicButton");
+        Assert.Equal(1f, game.GetGameStatus().savedProperties.musicVolume);
+        Assert.NotNull(Find("Music/MusicButton/Open"));
+        Assert.Null(Host.LastException);
+    }
+
+    [Fact]
     public void ShopStepsPagesAndLeavesPurchasesUnpaidUnlessTheTestPays()
     {
         AddShopPrefab();
@@ -305,6 +324,24 @@ public class ShopSettingsTests : GameTest
         Assert.False(status.savedProperties.showAds);
         Assert.Equal(0m, Unibiller.GetCurrencyBalance("Coins"));
         Assert.Equal(998, new SaveManager().Load().coinsGlobal);
+        Assert.Null(Host.LastException);
+    }
+
+    [Fact]
+    public void InfoPopupClosedByTouchGivesTheShopBackItsHand()
+    {
+        AddShopPrefab();
+        GameManager game = OpenMenu(MenuInterfaces.Shop);
+        Press(KeyCode.Return);
+        Find("Shop").SendMessage("CallBack", "Canceled");
+        Host.Step(100);
+        Assert.Equal(PanelType.InfoPop, GameManager.curPanel);
+
+        Click(game, "CloseBtn_Info_PopUp");
+        Host.Step(100);
+        Assert.Null(Find("Info_PopUp"));
+        Assert.Equal(PanelType.Shop, GameManager.curPanel);
+        Assert.True(game.joyHand);
         Assert.Null(Host.LastException);
     }
 

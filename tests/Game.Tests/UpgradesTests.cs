@@ -54,6 +54,7 @@ public class UpgradesTests : GameTest
         Child(u1, "AlignLeft/PreviousCarButton_Upgrades");
         Child(u1, "AlignRight/RightSide/NextUpgrades/NextButton_Upgrades");
         Child(u1, "AlignRight/NextCarButton_Upgrades");
+        Child(u1, AllButtons.Gun_1_Trans_Button.ToString());
         GameObject guide = Child(u1, "Guide");
         GameObject[] covers1 = Covers(u1);
         Upgrades1Controller upgrades1 = u1.AddComponent<Upgrades1Controller>();
@@ -65,6 +66,7 @@ public class UpgradesTests : GameTest
         GameObject u2 = Host.NewPrefab("MenuInterfaces/Upgrades2");
         Child(u2, "AlignLeft/LeftSide/PreviousCarUpgrades/PreviousCarButton_Upgrades");
         Child(u2, "AlignRight/RightSide/NextCarUpgrades/NextCarButton_Upgrades");
+        Child(u2, AllButtons.Drill_2_Trans_Button.ToString());
         GameObject panel = Child(u2, "AlignRight/RightSide/PrefabUpgrades");
         for (int tier = 1; tier <= 2; tier++)
         {
@@ -228,6 +230,26 @@ public class UpgradesTests : GameTest
         Assert.Equal(MenuInterfaces.Upgrades2, Singleton<MenuController>.Instance.GetCurrentInterface());
         Assert.True(GameObject.Find("Upgrades1") == null);
         Assert.Equal(1, MenuCarTransformManager.currentTransform);
+        Assert.Null(Host.LastException);
+    }
+
+    [Fact]
+    public void FormButtonsShowTheChosenFormsNameAndUpgradesPanel()
+    {
+        PlayerPrefs.SetInt("FirstUpdateGuide", 1);
+        Garage(MenuInterfaces.Upgrades1, 0);
+        Click("Gun_1_Trans_Button");
+        Seconds(2);
+        Assert.Equal("Body_Transformation01", ActiveForm());
+        Assert.Equal("Gun", TextOf("TruckNameText"));
+
+        Click("UpgradeButton_Upgrades");
+        Seconds(2);
+        Click("Drill_2_Trans_Button");
+        Seconds(2);
+        Assert.Equal(2, MenuCarTransformManager.currentTransform);
+        Assert.Equal("Drill", TextOf("TruckNameText"));
+        Assert.Equal("150 Coins", TextOf("ChangingObjects_1/PriceText"));
         Assert.Null(Host.LastException);
     }
 

@@ -29,6 +29,7 @@ public class InfoPopUp : GenericPopup
         if (button.name == AllButtons.CloseBtn_Info_PopUp.ToString())
         {
             ClosePopup();
+            ShopController.Instance.InitShop();
         }
 
 

@@ -116,6 +116,12 @@ public class StoryTellingPopup : GenericPopup
                 Singleton<LevelController>.Instance.LoadNextGameScene();  //最后一关过了，返回选择关卡界面
                 DisablePopup();
             }
+            else
+            {
+                GameManager.canParse = true;
+                Singleton<GameManager>.Instance.joyHand.layer = 10;
+                SelectLevelController.Instance.InitSelectLevel();
+            }
             ClosePopup();
         }
     }

@@ -291,6 +291,10 @@ public class SelectLevelController : GenericMenuInterfaceController
                     {
                         GameManager.Instance.GetAssetLoader().LoadPopup(PopupNames.StoryTelling_Popup.ToString(), gameObject);
                     }
+                    else if (showRate)
+                    {
+                        GameManager.Instance.GetAssetLoader().LoadPopup(PopupNames.Rate_Popup.ToString(), gameObject);
+                    }
                 }
             }
             if (roundPlatformAnimator.GetCurrentAnimatorStateInfo(0).IsName("Base Layer.Platform_CylinderNo2"))

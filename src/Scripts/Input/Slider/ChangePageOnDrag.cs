@@ -103,14 +103,13 @@ print ("intru aici dupa ce imi activez camera");
 		}
 	private void MoveSliderTouch (Vector2 position)
 	{
-	slidePressed=true;
 		if (slidePressed) 
 		{
 			mousePosition = GeneralFunctions.ScreenToWorld (position, activeCamera);
 			keepPosition = mousePosition.y;
 			Vector3 temp = slideButton.transform.position;
-			temp.y = Mathf.SmoothDamp(slideButton.transform.position.y, slideButton.transform.position.y +10f, ref velocity.y, smoothTime);
-			slideButton.transform.position = temp;
+			temp.y = Mathf.SmoothDamp(slideButton.transform.position.y, keepPosition, ref velocity.y, smoothTime);
+			TransformPosition(temp.x, temp.y, temp.z);
 		
 		}
 		

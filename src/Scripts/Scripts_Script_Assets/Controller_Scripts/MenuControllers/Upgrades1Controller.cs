@@ -84,6 +84,8 @@ public class Upgrades1Controller : GenericMenuInterfaceController
 
 		ActivateCover();
 
+		MenuController.Instance.navigationBar.GetComponent<NavigationBarScript>().UpdateInterface(true);
+
 		TransformController.onCarAnimationComplete += EnableClick;
 	}
 

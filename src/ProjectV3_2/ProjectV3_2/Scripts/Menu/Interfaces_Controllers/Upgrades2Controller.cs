@@ -948,6 +948,8 @@ public class Upgrades2Controller : GenericMenuInterfaceController
             correspondingView.DisableGenericInterfaceClicks();
             MenuCarTransformManager.currentTransform = i;
             Singleton<MenuController>.Instance.menuCarTransformManager.StartTransform(MenuCarTransformManager.currentTransform, false);
+            TransformController.onCarAnimationReverseComplete += ReturnUpgradesPanel;
+            Singleton<MenuController>.Instance.navigationBar.GetComponent<NavigationBarScript>().UpdateInterface(true);
 
             // Activez cover-ul
             ActivateCover();

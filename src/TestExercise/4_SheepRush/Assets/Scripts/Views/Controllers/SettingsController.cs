@@ -158,6 +158,8 @@ public class SettingsController : GenericMenuInterfaceController {
 
     private void SetInitialSliderPosition()
     {
+        MusicOpen.SetActive(gameStatus.savedProperties.musicVolume > 0);
+        FxOpen.SetActive(gameStatus.savedProperties.fxVolume > 0);
     }
 
     public void ChangeMusic(float value)
