@@ -365,10 +365,55 @@ public class DrivingTests : GameTest
         animated.SendMessage("AnimationComplete");
         Assert.True(cameraAlign.enabled && holderAlign.enabled);
         Assert.False(animated.GetComponent<Animator>().enabled);
+        // Once the camera has settled, it follows at its usual speed again: a step closer, not all the way at once.
+        Host.Step(40);
+        float behind = holder.transform.position.x - truck.transform.position.x;
+        truck.rigidbody.velocity = new Vector3(0f, 0f, 20f);
+        Host.Step(1);
+        Assert.InRange(holder.transform.position.x - truck.transform.position.x, behind + 0.1f, behind + 0.2f);
+        truck.rigidbody.velocity = Vector3.zero;
 
         new GameObject("SlowMotion").AddComponent<TimeSlowMo>().timescale = 0.25f;
         Host.Step(1);
         Assert.Equal(0.25f, Time.timeScale);
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheCameraWaitsForItsCameraAndRaycastObjectsThenFollows()
+    {
+        PlayerPrefs.SetInt("FirstMoveGuide", 1);
+        game = BootInLevel(2);
+        // Not there yet when the camera manager looks for them (the level has already taken its main camera); they come one by one.
+        GameObject[] late = { GameObject.Find("Main Camera"), GameObject.Find("ObjForRaycastCamera") };
+        foreach (GameObject part in late)
+            part.SetActive(false);
+        Transform holder = GameObject.Find("MainCameraHolder").transform;
+        GameObject.Find("Truck").transform.position = new Vector3(0f, 3f, 50f);
+        foreach (GameObject part in late)
+        {
+            Host.Step(10);
+            Assert.Equal(Vector3.zero, holder.position);
+            part.SetActive(true);
+        }
+        Host.Step(2);
+        Assert.Equal(new Vector3(8f, 5f, 50f), holder.position);
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheLevelWaitsForItsCameraHolder()
+    {
+        PlayerPrefs.SetInt("FirstMoveGuide", 1);
+        game = BootInLevel(1);
+        GameObject holder = GameObject.Find("MainCameraHolder");
+        holder.SetActive(false);
+        Host.Step(10);
+        Assert.Null(Singleton<LevelController>.Instance.GetTimeManager());
+
+        holder.SetActive(true);
+        Host.Step(160);
+        Assert.NotNull(GameObject.Find("InGameInterface(Clone)"));
         NoErrors();
     }
 

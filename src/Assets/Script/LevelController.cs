@@ -109,10 +109,10 @@ public class LevelController : Singleton<LevelController>, ILevelController
             yield return null;
         }
 
-        cameraManager = GameObject.Find("MainCameraHolder").GetComponent<InGameCameraManager>();
+        cameraManager = GameObject.Find("MainCameraHolder")?.GetComponent<InGameCameraManager>();
         while (cameraManager == null)
         {
-            cameraManager = GameObject.Find("MainCameraHolder").GetComponent<InGameCameraManager>();
+            cameraManager = GameObject.Find("MainCameraHolder")?.GetComponent<InGameCameraManager>();
             yield return null;
         }
 

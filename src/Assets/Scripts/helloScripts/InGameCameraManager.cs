@@ -158,17 +158,17 @@ public class InGameCameraManager : MonoBehaviour
 			playerController = Singleton<LevelController>.Instance.GetPlayerController();
 			yield return null;
 		}
-		cameraRotate = GameObject.Find("Main Camera").transform;
+		cameraRotate = GameObject.Find("Main Camera")?.transform;
 		while (cameraRotate == null)
 		{
-			cameraRotate = GameObject.Find("Main Camera").transform;
+			cameraRotate = GameObject.Find("Main Camera")?.transform;
 			Debug.LogError("cameraRotate Not Found");
 			yield return null;
 		}
-		objForCameraRotate = GameObject.Find("ObjForRaycastCamera").transform;
+		objForCameraRotate = GameObject.Find("ObjForRaycastCamera")?.transform;
 		while (objForCameraRotate == null)
 		{
-			objForCameraRotate = GameObject.Find("ObjForRaycastCamera").transform;
+			objForCameraRotate = GameObject.Find("ObjForRaycastCamera")?.transform;
 			Debug.LogError("ObjForRaycastCamera Not Found");
 			yield return null;
 		}
@@ -203,7 +203,10 @@ public class InGameCameraManager : MonoBehaviour
 	private void OnDestroy()
 	{
 		TransformController.onCarAnimationComplete -= AnimationComplete;
-		DIsableInGameCameraManager();
+		if (playerInputController != null)
+		{
+			DIsableInGameCameraManager();
+		}
 	}
 
 	private void AnimationComplete(int currentTransform)
@@ -329,7 +332,9 @@ public class InGameCameraManager : MonoBehaviour
 		cameraRef.GetComponent<AlignCamera>().enabled = true;
 		Debug.Log("CameraAnimationComplete");
 		transitionIsActive = true;
+		float speed = oldCameraSpeed;
 		SetCameraValues(activeCamera);
+		oldCameraSpeed = speed;
 	}
 
 	private void CameraTransitionCompleteSlowMotion()
