@@ -242,6 +242,14 @@ public class PlayerInputView : MonoBehaviour {
 		
         DisableInterface();
 	}
+
+	void OnDestroy () {
+		TransformController.onCarAnimationComplete -= CarAnimation;
+		TransformController.onCarAnimationReverseComplete -= ChangeButton;
+		if (assetsLoader != null) {
+			assetsLoader.onInterfaceWasLoaded -= AllWasLoaded;
+		}
+	}
 	
 	
 	

@@ -148,11 +148,11 @@ public class DrivingTests : GameTest
         Assert.Equal(0f, Wheel("FL").brakeTorque);
         Host.HoldKey(KeyCode.RightArrow, false);
 
-        // brakeTime grows once per wheel, so the reverse comes after 3 / 4 s of braking.
+        // The reverse comes after 3 s of braking.
         Host.HoldKey(KeyCode.LeftArrow, true);
-        Host.Step(15);
+        Host.Step(85);
         Assert.Equal(100f, Wheel("FL").brakeTorque);
-        Host.Step(15);
+        Host.Step(10);
         Assert.Equal(0f, Wheel("FL").brakeTorque);
         Assert.Equal(-12.5f, Wheel("FL").motorTorque);
         NoErrors();

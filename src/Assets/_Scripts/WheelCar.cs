@@ -300,7 +300,7 @@ public abstract class WheelCar : GenericCar
 			{
 				StartCoroutine(ChangeSuspensionAnimation());
 			}
-			if(!playAnimationSuspension)
+			if(!playAnimationSuspension && suspensionsReady)
 			{
 				playAnimationSuspension = true;
 				wheelFL.animation.Play ();
@@ -438,7 +438,10 @@ public abstract class WheelCar : GenericCar
 		
 		if (inputReader.down)
 		{
-			brakeTime += Time.deltaTime;
+			if (wheel == wheelFL)
+			{
+				brakeTime += Time.deltaTime;
+			}
 			
 			if(brakeTime > 3)
 			{

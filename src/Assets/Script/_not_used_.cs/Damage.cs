@@ -60,7 +60,7 @@ public class Damage : MonoBehaviour
         Collider[] colliders = Physics.OverlapSphere(collision.contacts[0].point, ExplosionRadius);
         foreach (Collider hit in colliders)
         {
-            if (hit.gameObject.name.Contains("Trigger"))
+            if (Explosive && hit.gameObject.name.Contains("Trigger"))
             {
                 hit.GetComponent<DynamicObject>().ObjectHit(damage / 2);
             }

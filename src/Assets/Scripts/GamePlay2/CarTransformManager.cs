@@ -54,7 +54,10 @@ public class CarTransformManager : MonoBehaviour
 	{
 		TransformController.onCarAnimationComplete -= AnimationComplete;
 
-		DisableCarTransformManager();
+		if (playerInputController != null)
+		{
+			DisableCarTransformManager();
+		}
 
 	}
 

@@ -44,8 +44,16 @@ public class IntroDone : MonoBehaviour
     {
         if (button.name == "SkipCinematicButton")
         {
-            Singleton<GameManager>.Instance.GetAssetLoader().LoadNewScene(SceneNames.Garage_Small.ToString(), true, LoadingDirection.Default);
+            LoadLevel();
             showButton = false;
+            input.onButtonDown -= Skip;
+        }
+    }
+
+    private void OnDestroy()
+    {
+        if (input != null)
+        {
             input.onButtonDown -= Skip;
         }
     }
