@@ -72,6 +72,7 @@ public class  InputManager : MonoBehaviour,IInput
 	
 	List<GameObject> touchList = new List<GameObject>();
 	GameObject[]     touchesOld;
+	List<GameObject> endedList = new List<GameObject>();
 	
 	///<summary>
 	///Set the current active 2D or 3D camera
@@ -119,6 +120,7 @@ public class  InputManager : MonoBehaviour,IInput
 							{
 								//send button up value
 								TriggerButtonUpEvent(hit.collider.gameObject);
+								endedList.Add(hit.collider.gameObject);
 								DebugMessages.Write("button up 1 " + hit.collider.gameObject + " buton nr " + i);
 							}
 							if(touch.phase == TouchPhase.Moved)
@@ -147,6 +149,12 @@ public class  InputManager : MonoBehaviour,IInput
 							TriggerButtonUpEvent(aGameObjectOld);
 						}
 					}
+					//a button whose finger lifted off was released above: not again next frame
+					foreach(GameObject anEndedGameObject in endedList)
+					{
+						touchList.Remove(anEndedGameObject);
+					}
+					endedList.Clear();
 				}
 				else
 				{
