@@ -372,6 +372,21 @@ public class InGameTests : GameTest
     }
 
     [Fact]
+    public void TheLevelStoryWaitsForItsTextObjectThenWritesIt()
+    {
+        Boot();
+        GameObject story = new GameObject(PopupNames.StoryTelling_PopupLevel.ToString());
+        story.AddComponent<StoryTellingPopupLevel>();
+        Host.Step(3);
+        GameObject text = Child(story, "PopupText");
+        text.AddComponent<TextMesh>();
+        text.AddComponent<RetroPrinterScriptBasic>();
+        Host.Step(60);
+        Assert.Equal(Singleton<GameManager>.Instance.GetTextmanager().GetText(TextIds.popup_id.ToString()), Text("PopupText"));
+        Assert.Null(Host.LastException);
+    }
+
+    [Fact]
     public void TheGameOverScreenGoesBackToTheTitle()
     {
         PlayerPrefs.SetInt("FirstMoveGuide", 1);

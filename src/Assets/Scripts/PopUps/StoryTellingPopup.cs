@@ -38,10 +38,10 @@ public class StoryTellingPopup : GenericPopup
     {
         //one thing that we know for sure is that the LAST UNFINISHED GAME SCENE is the one that we need to read next
 
-        storyText = GameObject.Find("StoryPopupText").GetComponent<TextMesh>();
+        storyText = GameObject.Find("StoryPopupText")?.GetComponent<TextMesh>();
         while (storyText == null)
         {
-            storyText = GameObject.Find("StoryPopupText").GetComponent<TextMesh>();
+            storyText = GameObject.Find("StoryPopupText")?.GetComponent<TextMesh>();
             Debug.LogError("STORY Not Found");
             yield return null;
         }

@@ -18,9 +18,9 @@ public class StoryTellingPopupLevel : GenericPopup
 		StartCoroutine (InitalizeText ());
     }
     private IEnumerator InitalizeText() {
-        storyText = GameObject.Find("PopupText").GetComponent<TextMesh>();
+        storyText = GameObject.Find("PopupText")?.GetComponent<TextMesh>();
 		while (storyText == null) {
-			storyText = GameObject.Find ("PopupText").GetComponent<TextMesh> ();
+			storyText = GameObject.Find ("PopupText")?.GetComponent<TextMesh> ();
 			Debug.LogError ("STORY Not Found");
 			yield return null;
 		}
