@@ -134,6 +134,15 @@ public class SceneHelpersTests : GameTest
         for (int i = 0; i < 60; i++)
             input.TriggerScreenTouchEvent(below);
         Assert.Equal(-1f, pageButton.transform.position.y, 3);
+
+        // Hidden and shown again, as a popup's slider is, it still follows the pressed button.
+        input.TriggerButtonUpEvent(pageButton);
+        page.SetActive(false);
+        page.SetActive(true);
+        input.TriggerButtonPressedEvent(pageButton);
+        for (int i = 0; i < 60; i++)
+            input.TriggerScreenTouchEvent(above);
+        Assert.Equal(1f, pageButton.transform.position.y, 3);
     }
 
     [Fact]
@@ -200,6 +209,12 @@ public class SceneHelpersTests : GameTest
         input.TriggerScreenTouchEndedEvent(Vector2.zero);
         Assert.Equal(1, released);
         Assert.Equal(2f, knob.transform.position.x, 3);
+
+        // Hidden and shown again, its arrow still steps it, once a press.
+        bar.SetActive(false);
+        bar.SetActive(true);
+        input.TriggerButtonPressedEvent(slider.rightButton);
+        Assert.Equal(2.1f, knob.transform.position.x, 3);
     }
 
     [Fact]

@@ -52,8 +52,17 @@ public class ChangePageOnDrag : MonoBehaviour
 print ("intru aici dupa ce imi activez camera");
 		}
 
+	private void OnEnable ()
+		{
+				if (inputManager == null) return;
+				inputManager.onButtonPressed += PerformClickActions;
+				inputManager.onButtonUp += ReleaseSlider;
+				inputManager.onScreenTouch += MoveSliderTouch;
+		}
+
 	private void OnDisable ()
 		{
+				if (inputManager == null) return;
 				inputManager.onButtonPressed -= PerformClickActions;
 				inputManager.onScreenTouch -= MoveSliderTouch;
 				inputManager.onButtonUp -= ReleaseSlider;

@@ -197,6 +197,11 @@ public class Slider : MonoBehaviour
 	
 	private void OnDestroy()
 	{
+		if(inputManager == null) return;
+		if(slidePressed)
+		{
+			ReleaseSlidersTouch(Vector2.zero);
+		}
 		RemoveTouchEvents();
 	}
 }

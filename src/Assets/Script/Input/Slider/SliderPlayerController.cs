@@ -100,8 +100,17 @@ public class SliderPlayerController : MonoBehaviour
 		sliderIsReleased = true;
 	}
 
+	private void OnEnable()
+	{
+		if(inputManager == null) return;
+		inputManager.onButtonPressed += PerformClickActions;
+		inputManager.onScreenTouchEnded += ReleaseSlider;
+		inputManager.onScreenTouch += MoveSlider;
+	}
+
 	private void OnDisable()
 	{
+		if(inputManager == null) return;
 		inputManager.onButtonPressed -= PerformClickActions;
 		inputManager.onScreenTouchEnded -= ReleaseSlider;
 		inputManager.onScreenTouch -= MoveSlider;
