@@ -253,8 +253,11 @@ public class UpgradesTests : GameTest
         Assert.Null(Host.LastException);
     }
 
-    [Fact]
-    public void FirstVisitGuidesTheHandToNextWhichOpensLevelSelect()
+    // Next is taken by the remote's OK or by a tap.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void FirstVisitGuidesTheHandToNextWhichOpensLevelSelect(bool tapped)
     {
         Garage(MenuInterfaces.Upgrades1, 0);
         Assert.Equal(4, GameManager.buttonIndex);
@@ -264,7 +267,10 @@ public class UpgradesTests : GameTest
 
         Press(KeyCode.LeftArrow);
         Assert.Equal(4, GameManager.buttonIndex);
-        Press(KeyCode.Return);
+        if (tapped)
+            Click("NextButton_Upgrades");
+        else
+            Press(KeyCode.Return);
         Seconds(2);
         Assert.Equal(1, PlayerPrefs.GetInt("FirstUpdateGuide"));
         Assert.True(GameManager.canMove);

@@ -51,6 +51,13 @@ public class Upgrades1View : GenericMenuInterfaceView {
         
         if(button.name == AllButtons.NextButton_Upgrades.ToString()) {
 
+            if (PlayerPrefs.GetInt("FirstUpdateGuide", 0) == 0)
+            {
+                GameManager.canMove = true;
+                PlayerPrefs.SetInt("FirstUpdateGuide", 1);
+                upgradesController.Guide.SetActive(false);
+                Destroy(NextButton_Upgrades.parent.GetComponent<RotateJoy>());
+            }
             Singleton<GameManager>.Instance.GetSoundManager().AddFxSound(SoundNames.Buttons_Small, false);
             menuController.LoadMenu(MenuInterfaces.LevelSelect, gameObject, 1.0f);
             Singleton<MenuController>.Instance.menuCarTransformManager.StartTransform(0);

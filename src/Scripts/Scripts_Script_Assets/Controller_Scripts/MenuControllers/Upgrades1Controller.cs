@@ -71,9 +71,7 @@ public class Upgrades1Controller : GenericMenuInterfaceController
 		}
 
 
-		int.TryParse(name.Split(new char[]{'_'})[1], out currentCar);
-		
-		if(currentCar == -1)
+		if(!int.TryParse(name.Split(new char[]{'_'})[1], out currentCar))
 		{
 			Debug.LogError("Redenumeste butonul de currentCar");
 		}
@@ -91,16 +89,12 @@ public class Upgrades1Controller : GenericMenuInterfaceController
 
 	public void TruckUpgradesCheck(string name, string parentName)
 	{
-		int.TryParse(parentName.Split(new char[]{'_'})[1], out currentUpgrade);
-		
-		if(currentUpgrade == -1)
+		if(!int.TryParse(parentName.Split(new char[]{'_'})[1], out currentUpgrade))
 		{
 			Debug.LogError("Redenumeste butonul de currentUpgrade");
 		}
 
-		int.TryParse(name.Split(new char[]{'_'})[1], out currentColour);
-		
-		if(currentColour == -1)
+		if(!int.TryParse(name.Split(new char[]{'_'})[1], out currentColour))
 		{
 			Debug.LogError("Redenumeste butonul de currentCoulur");
 		}
