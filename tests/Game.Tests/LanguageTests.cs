@@ -160,4 +160,22 @@ public class LanguageTests : GameTest
         Assert.Equal(0.042f, narrow.characterSize, 4);
         Assert.True(narrow.renderer.bounds.size.x <= narrow.collider.bounds.size.x);
     }
+
+    [Fact]
+    public void TextWrappedToAWidthCountsItsSpacesAndKeepsEachLineWithinIt()
+    {
+        TextManager texts = new TextManager();
+        texts.ReadXML("GameTextXML");
+        texts.SetCurrentLanguage(SuportedLanguages.EN);
+        TextMesh byWidth = new GameObject("ByWidth").AddComponent<TextMesh>();
+        byWidth.characterSize = 0.1f;
+        texts.GetTextToMatchWidth(TextIds.popup_id.ToString(), byWidth, 2f);
+        TextMesh formatted = new GameObject("Formatted").AddComponent<TextMesh>();
+        Font font = new Font();
+        texts.GetTextWithFormatedMesh(TextIds.popup_id.ToString(), formatted, new[] { font, font }, 0.1f, 2f);
+
+        // 2 units at 0.1 a character: 20 characters, spaces included.
+        foreach (TextMesh mesh in new[] { byWidth, formatted })
+            Assert.Equal("Welcome! Use the \narrows to choose, \nand OK to confirm. ", mesh.text);
+    }
 }

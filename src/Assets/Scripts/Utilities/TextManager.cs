@@ -150,6 +150,7 @@ public class TextManager : IMultilanguage
             else
             {
                 s = s + parts[i] + " ";
+                ss += " ";
             }
         }
         mesh.text = s;
@@ -238,6 +239,7 @@ public class TextManager : IMultilanguage
                     else
                     {
                         s = s + parts[i] + " ";
+                        ss += " ";
                     }
                 }
                 mesh.text = s; 
@@ -326,8 +328,8 @@ public class TextManager : IMultilanguage
                     mesh.text = ss;
                     Vector3 angle = mesh.transform.eulerAngles;
                     mesh.transform.eulerAngles = new Vector3(0, 0, 0);
-                    mesh.transform.eulerAngles = angle;
                     var rendererWidth = mesh.renderer.bounds.size.x;
+                    mesh.transform.eulerAngles = angle;
                     if (rendererWidth > mesh.gameObject.collider.bounds.size.x)
                     {
                         ss = parts[i] + " ";
@@ -389,8 +391,8 @@ public class TextManager : IMultilanguage
                     mesh.text = ss;
                     Vector3 angle = mesh.transform.eulerAngles;
                     mesh.transform.eulerAngles = new Vector3(0, 0, 0);
-                    mesh.transform.eulerAngles = angle;
                     var rendererWidth = mesh.renderer.bounds.size.x;
+                    mesh.transform.eulerAngles = angle;
                     if (rendererWidth > mesh.gameObject.collider.bounds.size.x)
                     {
                         ss = parts[i] + " ";
@@ -482,6 +484,7 @@ public class TextManager : IMultilanguage
                     else
                     {
                         s = s + parts[i] + " ";
+                        ss += " ";
                     }
                 }
                 mesh.text = s; 
