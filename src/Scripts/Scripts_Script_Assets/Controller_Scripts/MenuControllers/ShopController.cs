@@ -511,13 +511,13 @@ public class ShopController : GenericMenuInterfaceController
 	{
 		GA.API.Design.NewEvent("FbShare:Success");
 		GameManager.Instance.GetGameStatus().ReceiveCoins(100);
+		gameStatus.savedProperties.fbShareAvailable = false;
 		GameManager.Instance.GetGameStatus().SaveGameStatus();
 		
 		MenuController.Instance.navigationBar.GetComponent<NavigationBarScript>().UpdateInterface(true);
 		GeneralFunctions.StopLoadingIndicator();
 		fbShareText.color = unavailableColor;
 		fbShareReward.color = unavailableColor;
-		gameStatus.savedProperties.fbShareAvailable = false;
 		DebugMessages.Write("ShareSuccess");
 		ShowMessage ("100 " + GameManager.Instance.GetTextmanager().GetText(TextIds.coinsReward_id.ToString()));
 	}
@@ -530,11 +530,15 @@ public class ShopController : GenericMenuInterfaceController
 
 	void IsPageLiked(bool isLiked)
 	{
+		if(!isLiked)
+		{
+			return;
+		}
 		GA.API.Design.NewEvent("FbLike:Success");
 		GameManager.Instance.GetGameStatus().ReceiveCoins(100);
+		gameStatus.savedProperties.fbLikeAvailable = false;
 		GameManager.Instance.GetGameStatus().SaveGameStatus();
 		MenuController.Instance.navigationBar.GetComponent<NavigationBarScript>().UpdateInterface(true);
-		gameStatus.savedProperties.fbLikeAvailable = false;
 		fbLikeText.color = unavailableColor;
 		fbLikeReward.color = unavailableColor;
 		DebugMessages.Write("IsPageLiked");
