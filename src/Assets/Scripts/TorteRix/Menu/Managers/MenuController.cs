@@ -105,9 +105,10 @@ public class MenuController : Singleton<MenuController>, IMenuController
 
         if (menuInterface != MenuInterfaces.TitleScreen && menuInterface != MenuInterfaces.Null)
         {
-            if (navigationBar == null)
+            if (navigationBar == null || IsInvoking("DestroyNnavigationBar"))
             {
-
+                CancelInvoke("DestroyNnavigationBar");
+                Destroy(navigationBar);
                 navigationBar = Instantiate(Resources.Load("MenuInterfaces/" + MenuInterfaces.NavigationBar)) as GameObject;
                 navigationBar.transform.position = new Vector3(0, CameraManagerGlobal.guiCamera.transform.position.y, 0);
             }
