@@ -26,6 +26,7 @@ public class SoundManager : MonoBehaviour, ISound
     private float fadeOutTime = 0f;
     private bool fadeOutLoop = false;
     private bool fadeIn = false;
+    private bool loopNewSound = true;
     private Object specialSoundName = null, loopSoundName = null;
     private bool fadeOutComplete = false;
     private bool startNewLoop = false;
@@ -172,7 +173,7 @@ public class SoundManager : MonoBehaviour, ISound
             startNewLoop = false;
             fadeIn = true;
 
-            StartLoopSound(loopSoundName);
+            StartLoopSound(loopSoundName, loopNewSound);
         }
         if (!fadeIn && !fadeOutLoop && !stopAllSounds && !fadeOutFx && volumeChanged)
         {
@@ -270,7 +271,7 @@ public class SoundManager : MonoBehaviour, ISound
     /// <param name="_soundName"></param>
     public void AddLoopSound(SoundNames sound, bool _fadeIn = true, bool loop = true)
     {
-        if (currentLoopSound != sound)
+        if (currentLoopSound != sound || !loopAudioSource || !loopAudioSource.isPlaying)
         {
             try
             {
@@ -288,12 +289,12 @@ public class SoundManager : MonoBehaviour, ISound
                 {
                     StartLoopSound(loopSoundName, loop);
                 }
-
-                if (loopAudioSource.isPlaying)
+                else if (loopAudioSource.isPlaying)
                 {
                     fadeOutLoop = true;
                     fadeOutComplete = false;
                     startNewLoop = true;
+                    loopNewSound = loop;
                 }
                 else
                 {
@@ -305,7 +306,7 @@ public class SoundManager : MonoBehaviour, ISound
             }
             catch
             {
-                Debug.Log("something is wrong with " + loopSoundName.name);
+                Debug.Log("something is wrong with " + sound);
             }
         }
     }
@@ -348,7 +349,7 @@ public class SoundManager : MonoBehaviour, ISound
             }
             catch
             {
-                Debug.Log("something is wrong with " + sound.name);
+                Debug.Log("something is wrong with " + _sound);
             }
         }
 
@@ -410,12 +411,15 @@ public class SoundManager : MonoBehaviour, ISound
 
         try
         {
-            loopAudioSource.volume = 0f;
-
-            if (loopAudioSource.isPlaying)
+            if (loopAudioSource != null)
             {
-                loopAudioSource.Stop();
-                loopAudioSource.clip = null;
+                loopAudioSource.volume = 0f;
+
+                if (loopAudioSource.isPlaying)
+                {
+                    loopAudioSource.Stop();
+                    loopAudioSource.clip = null;
+                }
             }
 
             fxAudioSource.volume = 0f;
@@ -477,6 +481,7 @@ public class SoundManager : MonoBehaviour, ISound
         if (stopAllSounds)
         {
             stopAllSounds = false;
+            loopAudioSource.volume = musicVolume;
             loopAudioSource.Play();
 
             fxAudioSource.volume = fxVolume;
