@@ -12,7 +12,7 @@ public class LanguageDetection : MonoBehaviour
 		{
 			return SuportedLanguages.ES;
 		}
-        if (Application.systemLanguage == SystemLanguage.Chinese)
+        if (Application.systemLanguage == SystemLanguage.Chinese || Application.systemLanguage == SystemLanguage.ChineseSimplified || Application.systemLanguage == SystemLanguage.ChineseTraditional)
         {
             return SuportedLanguages.CN;
         }

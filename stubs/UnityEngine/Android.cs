@@ -2,9 +2,14 @@
 // "Exit" quits, "Pay" answers unpaid by sending its callback "Failed" to the named object.
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : System.IDisposable
     {
         protected readonly string className;
+
+        // No Java reference is held here, so there is nothing to release.
+        public void Dispose()
+        {
+        }
 
         public AndroidJavaObject(string className)
         {

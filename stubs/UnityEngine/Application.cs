@@ -16,6 +16,8 @@ namespace UnityEngine
         Korean = 23,
         Russian = 30,
         Spanish = 34,
+        ChineseSimplified = 40,
+        ChineseTraditional = 41,
         Unknown = 42
     }
 

@@ -388,6 +388,7 @@ public class GameManager : Singleton<GameManager>
     }
     void ShowPublisherVideo()
     {
+        logoClosed = false;
         videoManager.onVideoComplete += EndPublisherVideo;
         videoManager.ShowVideo();
 
@@ -448,6 +449,7 @@ public class GameManager : Singleton<GameManager>
     void LoadCloudData()
     {
         cloudSaveManager.onCloudLoadingDone += CloudLoadingIsDone;
+        LoadLocalData();
     }
 
     void LoadLocalData()
@@ -908,16 +910,16 @@ public class GameManager : Singleton<GameManager>
     public void sendUmengEvent(int index, string ext0 = "", string ext1 = "", string ext2 = "")
     {
         Debug.Log("进了，event" + index);
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
         jo.Call("sendUmengEvent", index, ext0, ext1, ext2);
     }
 
     public void ExitGame()
     {
 
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
         jo.Call("Exit");
     }
 
