@@ -17,7 +17,7 @@ public class TweenManager : ITweenAnimation
         args.Add("ignoretimescale", true);
         args.Add("easetype", easeType);
         args.Add("oncomplete", OnCompleteMethod);
-        args.Add("oncompletetarget", this);
+        args.Add("oncompletetarget", objToTween);
         args.Add("name", name);
 
         switch (  tweenType    )

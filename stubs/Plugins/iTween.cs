@@ -447,7 +447,8 @@ public class iTween : MonoBehaviour
         {
             return ((Component)value).gameObject;
         }
-        return fallback;
+        // any other target fails iTween's cast to GameObject
+        return value == null ? fallback : (GameObject)value;
     }
 
     #endregion
