@@ -123,7 +123,7 @@ public class AdvertisementManager : MonoBehaviour
             string[] adsNamesString = text.Split('\n')[0].Split(',');
             string[] adsRewardNamesString = text.Split('\n')[1].Split(',');
 
-            for (int i = 0; i < adsNamesString.Length; i++)
+            for (int i = 0; i < adsNamesString.Length && i < adOrder.Length; i++)
             {
                 adsNamesString[i] = RemoveSpecialCharacters(adsNamesString[i]);
 
@@ -138,7 +138,7 @@ public class AdvertisementManager : MonoBehaviour
                 }
             }
 
-            for (int i = 0; i < adsRewardNamesString.Length; i++)
+            for (int i = 0; i < adsRewardNamesString.Length && i < videoAdOrder.Length; i++)
             {
                 adsRewardNamesString[i] = RemoveSpecialCharacters(adsRewardNamesString[i]);
 
@@ -445,6 +445,11 @@ public class AdvertisementManager : MonoBehaviour
         if (ev.Contains("LOADREWARDEDFAILED"))
         {
             base.Invoke("ReloadVideo", reloadTime);
+        }
+
+        if (ev.Contains("REWARDAPPROVEDINFO"))
+        {
+            OnCompleteFunction(true);
         }
     }
 

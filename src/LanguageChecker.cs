@@ -37,6 +37,8 @@ public class LanguageChecker : MonoBehaviour
         }
         else
         {
+            auto = false;
+            CancelInvoke("ChangeLanguage");
             TextManager.currentLanguage = currentLanguage;
         }
     }
