@@ -93,6 +93,24 @@ public class LanguageTests : GameTest
     }
 
     [Fact]
+    public void ChineseDevicesOfEitherScriptBootInChinese()
+    {
+        Host.SystemLanguage = SystemLanguage.ChineseSimplified;
+        GameManager game = Boot();
+        try
+        {
+            Assert.Equal((int)SuportedLanguages.CN, game.GetGameStatus().savedProperties.language);
+            Assert.Equal(SuportedLanguages.CN, TextManager.currentLanguage);
+            Host.SystemLanguage = SystemLanguage.ChineseTraditional;
+            Assert.Equal(SuportedLanguages.CN, LanguageDetection.GetDeviceLanguage());
+        }
+        finally
+        {
+            TextManager.currentLanguage = SuportedLanguages.EN;
+        }
+    }
+
+    [Fact]
     public void JapaneseTextIsWrappedByCharactersToFitItsBox()
     {
         Host.SystemLanguage = SystemLanguage.Japanese;

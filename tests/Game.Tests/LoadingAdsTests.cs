@@ -156,6 +156,19 @@ public class LoadingAdsTests : GameTest, IDisposable
         Assert.Null(Host.LastException);
     }
 
+    [Fact]
+    public void AnAppLovinRewardReachesTheRewardVideosCaller()
+    {
+        GameManager game = Boot();
+        bool? reward = null;
+        game.AdvertisementManagerAds.ShowRewardVideo(result => reward = result);
+
+        // The SDK's answer, sent by name to the listener object once its video earned the reward.
+        game.gameObject.SendMessage("onAppLovinEventReceived", "REWARDAPPROVEDINFO|30|coins");
+        Assert.Equal(true, reward);
+        Assert.Null(Host.LastException);
+    }
+
     #endregion
 
     #region Publisher video, logo and intro (jobs 20, 22)
@@ -203,6 +216,28 @@ public class LoadingAdsTests : GameTest, IDisposable
         Assert.InRange(video, 0, shown.IndexOf("Logo shown"));
         Assert.False(game.GetComponent<VideoManager>());
         Assert.NotNull(GameObject.Find("DeveloperLogo(Clone)"));
+        Assert.Null(Host.LastException);
+    }
+
+    [Fact]
+    public void TheBootWaitsForThePublisherVideoAndHandsOverOnce()
+    {
+        // The video plays on: VideoManager reports an end once a run, and that one is spent here.
+        FieldInfo triggered = typeof(VideoManager).GetField("triggered", BindingFlags.NonPublic | BindingFlags.Static);
+        triggered.SetValue(null, true);
+        GameManager game = BootWithLogo(true);
+        int handedOver = 0;
+        game.GetAssetLoader().onInterfaceWasLoaded += name => handedOver++;
+        Host.Step(90);
+        Assert.DoesNotContain("SHOW FULL SCREEN AD", log.ToString());
+        Assert.Equal(0, handedOver);
+
+        triggered.SetValue(null, false);
+        game.GetComponent<VideoManager>().TriggerVideoCompleteEvent();
+        Host.Step(1);
+        GameObject.Find("DeveloperLogo(Clone)").SendMessage("TriggerLogoClosed");
+        Host.Step(90);
+        Assert.Equal(1, handedOver);
         Assert.Null(Host.LastException);
     }
 

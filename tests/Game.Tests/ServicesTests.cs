@@ -29,6 +29,18 @@ public class ServicesTests : GameTest
     }
 
     [Fact]
+    public void BootWithCloudSaveStartsOnTheLocalSave()
+    {
+        GameManager game = Boot(0);
+        game.cloudSave = true;
+        Host.Step(40);
+
+        Assert.Equal(5, game.GetGameStatus().AllPacks.Count);
+        Assert.NotNull(game.GetCloudSaveManager());
+        Assert.Null(Host.LastException);
+    }
+
+    [Fact]
     public void ProgressSavedIntoPlayerPrefsLoadsBackEqual()
     {
         SaveManager save = new SaveManager();
@@ -123,6 +135,52 @@ public class ServicesTests : GameTest
         Assert.Equal(0.8f, sounds.loopAudioSource.volume, 3);
         Assert.Equal("Buttons_Small", sounds.fxAudioSource.lastOneShot.name);
         Assert.Equal(0.4f, sounds.fxAudioSource.volume, 3);
+    }
+
+    [Fact]
+    public void SoundManagerStartsAnUnfadedLoopAtOnceAndResumesOrRestartsTheMusic()
+    {
+        SoundManager sounds = new GameObject("Sounds").AddComponent<SoundManager>();
+        AllSounds names = sounds.gameObject.AddComponent<AllSounds>();
+        names.testSound = new List<string>(Enum.GetNames(typeof(SoundNames)));
+        sounds.InitializeSoundManager(new GameObject("GUICamera"), 0.4f, 0.8f, names);
+        Host.Step(1);
+
+        // Without fade-in the track plays at once at the music volume, and stays so.
+        sounds.AddLoopSound(SoundNames.TS_Music, false, true);
+        sounds.AddFxSound(SoundNames.Buttons_Small);
+        Host.Step(2);
+        Assert.True(sounds.loopAudioSource.isPlaying);
+        Assert.Equal(0.8f, sounds.loopAudioSource.volume, 3);
+
+        // Muted, then resumed: the music comes back at its volume.
+        sounds.MuteAllSounds();
+        sounds.ResumeAllSounds();
+        Host.Step(2);
+        Assert.True(sounds.loopAudioSource.isPlaying);
+        Assert.Equal(0.8f, sounds.loopAudioSource.volume, 3);
+        Assert.Equal(0.4f, sounds.fxAudioSource.volume, 3);
+
+        // Stopped, the same track asked for again starts again.
+        sounds.StopMusic();
+        sounds.AddLoopSound(SoundNames.TS_Music, true, true);
+        Host.Step(60);
+        Assert.True(sounds.loopAudioSource.isPlaying);
+        Assert.Equal("TS_Music", sounds.loopAudioSource.clip.name);
+    }
+
+    [Fact]
+    public void ColorTweenReachesItsColourAndCallsItsOnCompleteOnTheTweenedObject()
+    {
+        GameObject tinted = new GameObject("Tinted");
+        SpriteRenderer sprite = tinted.AddComponent<SpriteRenderer>();
+        TweenDoneReceiver receiver = tinted.AddComponent<TweenDoneReceiver>();
+        new TweenManager().MakeTween(Color.red, ColorTween.ColorTo, tinted, 0.5f, "linear", "TweenComplete");
+
+        Host.Step(40);
+        Assert.Equal(Color.red, sprite.color);
+        Assert.Equal(1, receiver.completed);
+        Assert.Null(Host.LastException);
     }
 
     [Fact]
