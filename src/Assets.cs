@@ -23,8 +23,8 @@ public class AdvertisementManager : MonoBehaviour
     bool interstitialLoadedChartboost { get; set; }
     bool rewardedVideoLoadedChartboost { get; set; }
 
-    bool interstitialLoadedAdColony { get { return AdColony.IsVideoAvailable((string)AdsSettings.adColonyInterstitialZoneString); } }
-    bool rewardedVideoLoadedAdColony { get { return AdColony.IsV4VCAvailable((string)AdsSettings.adColonyRewardedZoneString); } }
+    bool interstitialLoadedAdColony { get { return AdColony.IsVideoAvailable(AdsSettings.adColonyInterstitialZoneString); } }
+    bool rewardedVideoLoadedAdColony { get { return AdColony.IsV4VCAvailable(AdsSettings.adColonyRewardedZoneString); } }
 
 
     bool interstitialLoadedAppLovin { get { return AppLovin.HasPreloadedInterstitial(); } }

@@ -80,7 +80,7 @@ public class GameManager : Singleton<GameManager>
 
         Time.timeScale = 1;
         DontDestroyOnLoad(gameObject);
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         DebugMessages.printToScreen = onScreenDebug;
 
         if ((onScreenDebug == true)) gameObject.AddComponent<DebugMessages>();
