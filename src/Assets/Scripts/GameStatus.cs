@@ -339,8 +339,7 @@ public class GameStatus {
     }
 	public string GetSkinName(int currentSkin)
 	{
-		string szTransformedLetter = Singleton<GameManager>.Instance.GetTextmanager().GetText(TextIds.skinName_id.ToString());
-        return szTransformedLetter + " " + (currentSkin + 1);
+        return Singleton<GameManager>.Instance.GetTextmanager().GetText(TextIds.skinName_id.ToString()) + " " + (currentSkin + 1);
 	}
 
     /// <summary>
@@ -394,8 +393,7 @@ public class GameStatus {
 	{
 		//switch from one levelt to another,one world and to another pack
 		//the level to unlock
-		string szPackWorldLevel= "Unlock BEFORE pack " + currentLevelProperties.currentPack + " world " + currentLevelProperties.currentWorld + " level " + currentLevelProperties.currentLevel;
-		Debug.Log(szPackWorldLevel);
+		Debug.Log("Unlock BEFORE pack " + currentLevelProperties.currentPack + " world " + currentLevelProperties.currentWorld + " level " + currentLevelProperties.currentLevel);
 
 		AllPacks[currentLevelProperties.currentPack].worlds[currentLevelProperties.currentWorld].levels[currentLevelProperties.currentLevel].levelDone = true;
 
@@ -405,8 +403,7 @@ public class GameStatus {
 		if (currentLevelProperties.currentLevel < AllPacks[currentLevelProperties.currentPack].worlds[currentLevelProperties.currentWorld].levels.Count)
 		{
 			//set locked level to false
-			string szLevel = "unlock Level " + currentLevelProperties.currentPack + " world " + currentLevelProperties.currentWorld + " level " + currentLevelProperties.currentLevel;
-			Debug.Log(szLevel);
+			Debug.Log("unlock Level " + currentLevelProperties.currentPack + " world " + currentLevelProperties.currentWorld + " level " + currentLevelProperties.currentLevel);
 			AllPacks[currentLevelProperties.currentPack].worlds[currentLevelProperties.currentWorld].levels[currentLevelProperties.currentLevel].levelLocked = false;
 		}
 		else
@@ -438,8 +435,7 @@ public class GameStatus {
 				{
 					if (!AllPacks[currentLevelProperties.currentPack].worlds[nWorlds].done)
 					{
-						string szWorldNumber= "world " + nWorlds;
-						Debug.Log(szWorldNumber);
+						Debug.Log("world " + nWorlds);
 						allWorldCompleted = false;
 					}
 				}
@@ -472,9 +468,7 @@ public class GameStatus {
 				}
 			}
 		}
-		string szPackWorldLevel1= "unlock AFTERpack " + currentLevelProperties.currentPack + " world " + currentLevelProperties.currentWorld + " level " + currentLevelProperties.currentLevel;
-
-		Debug.Log(szPackWorldLevel1);
+		Debug.Log("unlock AFTERpack " + currentLevelProperties.currentPack + " world " + currentLevelProperties.currentWorld + " level " + currentLevelProperties.currentLevel);
 	}
 
 
