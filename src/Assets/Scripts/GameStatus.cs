@@ -126,21 +126,21 @@ public class GameStatus {
 		CarUpgrade currentCarUpgrade = new CarUpgrade();
 		int _currentUpgrade = 0;
         int _currentColor = 0;
-		bool b = false;
+		bool found = false;
         //get the highest available upgrade
-		for(int nColors = savedProperties.carUpgrades[car].Length-1; nColors>=0; nColors--)
+		for(int nUpgrades = savedProperties.carUpgrades[car].Length-1; nUpgrades>=0; nUpgrades--)
 		{
-			for(int nletters = savedProperties.carUpgrades[car][nColors].Length-1; nletters>=0; nletters--)
+			for(int nColors = savedProperties.carUpgrades[car][nUpgrades].Length-1; nColors>=0; nColors--)
 			{
-				if (savedProperties.carUpgrades[car][nColors][nletters] == 0)
+				if (savedProperties.carUpgrades[car][nUpgrades][nColors] == 0)
 				{
-					_currentUpgrade = nColors;
-					_currentColor = nletters;
-					b = true;
+					_currentUpgrade = nUpgrades;
+					_currentColor = nColors;
+					found = true;
 					break;
 				}
 			}
-            if (b)
+            if (found)
                 break;
 		}
 
