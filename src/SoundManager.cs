@@ -27,7 +27,7 @@ public class SoundManager : MonoBehaviour, ISound
     private bool fadeOutLoop = false;
     private bool fadeIn = false;
     private bool loopNewSound = true;
-    private Object specialSoundName = null, loopSoundName = null;
+    private Object specialSoundClip = null, loopSoundClip = null;
     private bool fadeOutComplete = false;
     private bool startNewLoop = false;
     private bool stopAllSounds = false;
@@ -173,7 +173,7 @@ public class SoundManager : MonoBehaviour, ISound
             startNewLoop = false;
             fadeIn = true;
 
-            StartLoopSound(loopSoundName, loopNewSound);
+            StartLoopSound(loopSoundClip, loopNewSound);
         }
         if (!fadeIn && !fadeOutLoop && !stopAllSounds && !fadeOutFx && volumeChanged)
         {
@@ -239,7 +239,7 @@ public class SoundManager : MonoBehaviour, ISound
     /// <param name="sound"></param>
     public void AddSpecialSound(SpecialSounds sound, bool loop = true)
     {
-        specialSoundName = LoadSoundByName(allSounds.GetSoundName(sound.name), "Sounds");
+        specialSoundClip = LoadSoundByName(allSounds.GetSoundName(sound.name), "Sounds");
         
         //if the audioSource is null add a new component
         if (sound.audioSource == null)
@@ -253,7 +253,7 @@ public class SoundManager : MonoBehaviour, ISound
             sound.audioSource.volume = fxVolume;
         }
         
-        sound.audioSource.clip = (AudioClip)specialSoundName;
+        sound.audioSource.clip = (AudioClip)specialSoundClip;
         sound.audioSource.loop = loop;
         sound.audioSource.playOnAwake = true;
         sound.audioSource.Play();
@@ -275,7 +275,7 @@ public class SoundManager : MonoBehaviour, ISound
         {
             try
             {
-                loopSoundName = LoadSoundByName(allSounds.GetSoundName(sound), "Sounds");
+                loopSoundClip = LoadSoundByName(allSounds.GetSoundName(sound), "Sounds");
                 
                 if (loopAudioSource == null)
                 {
@@ -287,7 +287,7 @@ public class SoundManager : MonoBehaviour, ISound
                 }
                 if (!_fadeIn)
                 {
-                    StartLoopSound(loopSoundName, loop);
+                    StartLoopSound(loopSoundClip, loop);
                 }
                 else if (loopAudioSource.isPlaying)
                 {
@@ -300,7 +300,7 @@ public class SoundManager : MonoBehaviour, ISound
                 {
                     loopAudioSource.volume = 0f;
                     fadeIn = true;                    
-                    StartLoopSound(loopSoundName, loop);
+                    StartLoopSound(loopSoundClip, loop);
                 }
                 currentLoopSound = sound;
             }
@@ -354,9 +354,9 @@ public class SoundManager : MonoBehaviour, ISound
         }
 
     
-    private void StartLoopSound(object _soundName, bool loop = true)
+    private void StartLoopSound(object soundClip, bool loop = true)
     {
-        loopAudioSource.clip = (AudioClip)_soundName;
+        loopAudioSource.clip = (AudioClip)soundClip;
         loopAudioSource.loop = loop;
         loopAudioSource.playOnAwake = true;
         loopAudioSource.Play();
@@ -460,13 +460,13 @@ public class SoundManager : MonoBehaviour, ISound
             }
             
         }
-        AudioSource[] Objects;
-        Objects = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
+        AudioSource[] audioSources;
+        audioSources = FindObjectsOfType(typeof(AudioSource)) as AudioSource[];
 
-        foreach (AudioSource obj in Objects)
+        foreach (AudioSource audioSource in audioSources)
         {
 
-            obj.Stop();
+            audioSource.Stop();
         }
 
         fadeOutFx = false;
