@@ -16,7 +16,7 @@ public class LanguageChecker : MonoBehaviour
     float characterSize;
 
     private bool auto = false;
-    private int nr = 0;
+    private int languageIndex = 0;
     void Start()
     {
         characterSize = gameObject.GetComponent<TextMesh>().characterSize;
@@ -45,9 +45,9 @@ public class LanguageChecker : MonoBehaviour
 
     private void ChangeLanguage()
     {
-        nr++;
-        if (nr > 13) nr = 0;
-        TextManager.currentLanguage = (SuportedLanguages)nr;
+        languageIndex++;
+        if (languageIndex > 13) languageIndex = 0;
+        TextManager.currentLanguage = (SuportedLanguages)languageIndex;
         currentLanguage = TextManager.currentLanguage;
     }
 }

@@ -19,9 +19,9 @@ public class LanguageXMLManager : ScriptableObject
         TextAsset xmlDefinition = Resources.Load<TextAsset>("XML/" + xmlName);
         if (xmlDefinition) {
             StringReader reader = new StringReader(xmlDefinition.text);
-            LanguageXMLManager stats = serializer.Deserialize(reader) as LanguageXMLManager;
+            LanguageXMLManager loadedLanguages = serializer.Deserialize(reader) as LanguageXMLManager;
             reader.Dispose();
-            return stats;
+            return loadedLanguages;
         }
         else {
             Debug.Log("ERROR!!! " + xmlName + " was not found in Resources/XML");

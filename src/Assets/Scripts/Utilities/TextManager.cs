@@ -17,8 +17,8 @@ public class TextManager : IMultilanguage
     }
     public void SetCurrentLanguage(SuportedLanguages currentLang)
     {
-        SuportedLanguages[] testArray = (SuportedLanguages[])System.Enum.GetValues(typeof(SuportedLanguages));
-        foreach (SuportedLanguages s in testArray)
+        SuportedLanguages[] allLanguages = (SuportedLanguages[])System.Enum.GetValues(typeof(SuportedLanguages));
+        foreach (SuportedLanguages s in allLanguages)
         {
             if (s.ToString() == currentLang.ToString())
             {
@@ -407,10 +407,10 @@ public class TextManager : IMultilanguage
                 mesh.text = s;
             }
         }
-        var vas = mesh.text.Split('\n').OfType<string>().ToList();
+        var lines = mesh.text.Split('\n').OfType<string>().ToList();
         mesh.text = string.Empty;
 
-        return vas;
+        return lines;
     }
     #region old version
     public void GetTextWithFormatedMeshLanguageChecker(string stringId, TextMesh mesh, Font fontFamily, float sizeOfText = -1, float width = 0)
