@@ -46,7 +46,7 @@ public class LanguageChecker : MonoBehaviour
     private void ChangeLanguage()
     {
         languageIndex++;
-        if (languageIndex > 13) languageIndex = 0;
+        if (languageIndex > (int)SuportedLanguages.AR) languageIndex = 0;
         TextManager.currentLanguage = (SuportedLanguages)languageIndex;
         currentLanguage = TextManager.currentLanguage;
     }
