@@ -504,17 +504,17 @@ public class AdvertisementManager : MonoBehaviour
         ChartboostSDK.Chartboost.didDismissRewardedVideo += ReloadRewardedVideoChartboost;
     }
 
-    void FailVideo(ChartboostSDK.CBLocation arg1, ChartboostSDK.CBImpressionError arg2)
+    void FailVideo(ChartboostSDK.CBLocation location, ChartboostSDK.CBImpressionError error)
     {
-        logText += "\nCHARTBOOST: FailVideo Reason:" + arg2;
+        logText += "\nCHARTBOOST: FailVideo Reason:" + error;
 
         // Wait 60 second and cache again the video
         base.Invoke("ReloadVideoCB", reloadTime);
     }
 
-    void Fail(ChartboostSDK.CBLocation arg1, ChartboostSDK.CBImpressionError arg2)
+    void Fail(ChartboostSDK.CBLocation location, ChartboostSDK.CBImpressionError error)
     {
-        logText += "\nCHARTBOOST: FailInterstitial Reason:" + arg2;
+        logText += "\nCHARTBOOST: FailInterstitial Reason:" + error;
 
         // Wait 60 second and cache again the interstitial
         base.Invoke("ReloadInterstitialCB", reloadTime);
@@ -531,7 +531,7 @@ public class AdvertisementManager : MonoBehaviour
     }
 
     // When Chartboost Ad was cached 
-    private void ChartboostAdLoaded(ChartboostSDK.CBLocation obj)
+    private void ChartboostAdLoaded(ChartboostSDK.CBLocation location)
     {
         logText += "\nCHARTBOOST: ChartboostAdLoaded";
         interstitialLoadedChartboost = true;
@@ -539,14 +539,14 @@ public class AdvertisementManager : MonoBehaviour
 
 
     // When Chartboost Ad was cached 
-    private void ChartboostVideoLoaded(ChartboostSDK.CBLocation obj)
+    private void ChartboostVideoLoaded(ChartboostSDK.CBLocation location)
     {
         logText += "\nCHARTBOOST: ChartboostVideoLoaded";
         rewardedVideoLoadedChartboost = true;
     }
 
     // Reload Chartboost Ad 
-    private void ReloadChartboostAd(ChartboostSDK.CBLocation obj)
+    private void ReloadChartboostAd(ChartboostSDK.CBLocation location)
     {
         logText += "\nCHARTBOOST: ReloadChartboostAd";
         ChartboostSDK.Chartboost.cacheInterstitial(ChartboostSDK.CBLocation.Default);
@@ -554,7 +554,7 @@ public class AdvertisementManager : MonoBehaviour
     }
 
     // Reload Chartboost Rewarded Video
-    private void ReloadRewardedVideoChartboost(ChartboostSDK.CBLocation obj)
+    private void ReloadRewardedVideoChartboost(ChartboostSDK.CBLocation location)
     {
         logText += "\nCHARTBOOST: ReloadRewardedVideoChartboost";
         ChartboostSDK.Chartboost.cacheRewardedVideo(ChartboostSDK.CBLocation.Default);
@@ -581,15 +581,15 @@ public class AdvertisementManager : MonoBehaviour
     }
 
     // Event when completed Chartboost Rewarded Video
-    private void RewardedVideoCompletedChartboost(ChartboostSDK.CBLocation arg1, int arg2)
+    private void RewardedVideoCompletedChartboost(ChartboostSDK.CBLocation location, int reward)
     {
         logText += "\nCHARTBOOST: RewardedVideoCompletedChartboost";
         // Delete the event
         ChartboostSDK.Chartboost.didCompleteRewardedVideo -= RewardedVideoCompletedChartboost;
 
         logText += "\nChartboost ad completed";
-        logText += "\n" + arg1;
-        logText += "\n" + arg2;
+        logText += "\n" + location;
+        logText += "\n" + reward;
 
         OnCompleteFunction(true);
     }
