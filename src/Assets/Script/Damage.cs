@@ -20,8 +20,8 @@ public class Damage : MonoBehaviour
     {
         if (Effect)
         {
-            GameObject a = (GameObject)Instantiate(Effect, transform.position, transform.rotation);
-            Destroy(a, 3);
+            GameObject effectInstance = (GameObject)Instantiate(Effect, transform.position, transform.rotation);
+            Destroy(effectInstance, 3);
         }
         Destroy(gameObject);
     }

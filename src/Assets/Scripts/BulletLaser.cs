@@ -48,10 +48,10 @@ public class BulletLaser : MonoBehaviour
             distanceToTarget = Vector3.Distance(transform.position, hit.point);
 
             // Check for terrain object in front of hit object
-            RaycastHit hit2;
-            if (Physics.Raycast(ray, out hit2, distanceToTarget, 1 << LayerMask.NameToLayer("T4MObj")))
+            RaycastHit terrainHit;
+            if (Physics.Raycast(ray, out terrainHit, distanceToTarget, 1 << LayerMask.NameToLayer("T4MObj")))
             {
-                Debug.Log(hit2.collider.name);
+                Debug.Log(terrainHit.collider.name);
                 objWasHit = false;
                 Debug.DrawRay(ray.origin, ray.direction * weaponLength, Color.red);
                 Destroy(gameObject, 1f);

@@ -101,7 +101,7 @@ public class InGameCameraManager : MonoBehaviour
 
 	private ICar playerController;
 
-	private bool gogogo;
+	private bool cameraManagerInitialized;
 
 	private float rotateSteps;
 
@@ -187,7 +187,7 @@ public class InGameCameraManager : MonoBehaviour
 		SetCameraValues(0);
 		initialPoz = cameraHolder.transform.position;
 		TransformController.onCarAnimationComplete += AnimationComplete;
-		gogogo = true;
+		cameraManagerInitialized = true;
 	}
 
 	private void EnableInGameCameraManager()
@@ -353,34 +353,34 @@ public class InGameCameraManager : MonoBehaviour
 
 	public void ChangeCamera(Keys key)
 	{
-		int num = 0;
+		int cameraNumber = 0;
 		if (key == Keys.transformTruck)
 		{
-			num = 0;
+			cameraNumber = 0;
 		}
 		if (key == Keys.transformDrill)
 		{
-			num = 1;
+			cameraNumber = 1;
 		}
 		if (key == Keys.transformGun)
 		{
-			num = 2;
+			cameraNumber = 2;
 		}
 		if (key == Keys.Helicopter)
 		{
-			num = 3;
+			cameraNumber = 3;
 		}
 		DIsableInGameCameraManager();
 		transitionIsActive = true;
-		activeCamera = num;
+		activeCamera = cameraNumber;
 		GameManager.useSlowMotion = true;
 		if (GameManager.useCameraMotion)
 		{
-			ChangeCameraForSlowMotion(num);
+			ChangeCameraForSlowMotion(cameraNumber);
 		}
 		else
 		{
-			SetCameraValues(num);
+			SetCameraValues(cameraNumber);
 		}
 	}
 
@@ -505,8 +505,8 @@ public class InGameCameraManager : MonoBehaviour
 		RaycastHit hitInfo;
 		Ray ray = new Ray(base.transform.position, new Vector3(base.transform.position.x, base.transform.position.y - 1.5f, base.transform.position.z) - base.transform.position);
 		Debug.DrawLine(ray.origin, new Vector3(base.transform.position.x, base.transform.position.y - 1.5f, base.transform.position.z), Color.green);
-		float maxDistance = Vector3.Distance(base.transform.position, new Vector3(base.transform.position.x, base.transform.position.y - 1.5f, base.transform.position.z));
-		if (Physics.Raycast(ray, out hitInfo, maxDistance, 1 << LayerMask.NameToLayer("T4MObj")))
+		float rayLength = Vector3.Distance(base.transform.position, new Vector3(base.transform.position.x, base.transform.position.y - 1.5f, base.transform.position.z));
+		if (Physics.Raycast(ray, out hitInfo, rayLength, 1 << LayerMask.NameToLayer("T4MObj")))
 		{
 			if (pointOfCollisionTemp - hitInfo.point.y < pointOfCollision)
 			{
@@ -523,10 +523,10 @@ public class InGameCameraManager : MonoBehaviour
 	private void CheckCameraRaycast()
 	{
 		Ray ray = new Ray(target.position, new Vector3(objForCameraRotate.position.x, objForCameraRotate.position.y + 1f, objForCameraRotate.position.z) - target.position);
-		float maxDistance = Vector3.Distance(target.position, objForCameraRotate.position);
+		float rayLength = Vector3.Distance(target.position, objForCameraRotate.position);
 		Debug.DrawLine(ray.origin, new Vector3(objForCameraRotate.position.x, objForCameraRotate.position.y + 1f, objForCameraRotate.position.z), Color.blue);
 		RaycastHit hitInfo;
-		if (Physics.Raycast(ray, out hitInfo, maxDistance, 1 << LayerMask.NameToLayer("T4MObj")))
+		if (Physics.Raycast(ray, out hitInfo, rayLength, 1 << LayerMask.NameToLayer("T4MObj")))
 		{
 			Debug.DrawLine(ray.origin, new Vector3(objForCameraRotate.position.x, objForCameraRotate.position.y + 1f, objForCameraRotate.position.z), Color.red);
 			objForCameraRotate.RotateAround(target.position, Vector3.forward, 1f);
@@ -544,9 +544,9 @@ public class InGameCameraManager : MonoBehaviour
 				if (timeToRevert < 0f)
 				{
 					objForCameraRotate.RotateAround(target.position, Vector3.forward, -1f);
-					Ray ray2 = new Ray(target.position, new Vector3(objForCameraRotate.position.x, objForCameraRotate.position.y + 1f, objForCameraRotate.position.z) - target.position);
-					float maxDistance2 = Vector3.Distance(target.position, objForCameraRotate.position);
-					if (!Physics.Raycast(ray2, out hitInfo, maxDistance2, 1 << LayerMask.NameToLayer("T4MObj")))
+					Ray revertRay = new Ray(target.position, new Vector3(objForCameraRotate.position.x, objForCameraRotate.position.y + 1f, objForCameraRotate.position.z) - target.position);
+					float revertRayLength = Vector3.Distance(target.position, objForCameraRotate.position);
+					if (!Physics.Raycast(revertRay, out hitInfo, revertRayLength, 1 << LayerMask.NameToLayer("T4MObj")))
 					{
 						newAngle.x = Mathf.LerpAngle(newAngle.x, 0f, Time.deltaTime * cameraSpeed);
 						newAngle.y = Mathf.LerpAngle(newAngle.y, 0f, Time.deltaTime * cameraSpeed);
@@ -580,7 +580,7 @@ public class InGameCameraManager : MonoBehaviour
 	{
 		if (!GameManager.useSlowMotion && target != null)
 		{
-			if (gogogo)
+			if (cameraManagerInitialized)
 			{
 				if (isTesting)
 				{
@@ -623,7 +623,7 @@ public class InGameCameraManager : MonoBehaviour
 	{
 		if (GameManager.useSlowMotion && target != null)
 		{
-			if (gogogo)
+			if (cameraManagerInitialized)
 			{
 				if (isTesting)
 				{

@@ -81,23 +81,23 @@ public abstract class WheelCar : GenericCar
 				wheelFL = new Wheel();
 				wheelFL.transform  = wheelsTransform.GetChild(i);
 
-				GameObject temp = null;
+				GameObject wheelDust = null;
 				if(desertDust != null)
 				{
-					temp = Instantiate(Resources.Load("Particles/WheelDustDesert")) as GameObject;
+					wheelDust = Instantiate(Resources.Load("Particles/WheelDustDesert")) as GameObject;
 				}
 				if(forestDust != null)
                 {
-					temp = Instantiate(Resources.Load("Particles/WheelDustForest")) as GameObject;
+					wheelDust = Instantiate(Resources.Load("Particles/WheelDustForest")) as GameObject;
                 }
 				if(vulcanDust != null)
                 {
-					temp = Instantiate(Resources.Load("Particles/WheelDustVulcan")) as GameObject;
+					wheelDust = Instantiate(Resources.Load("Particles/WheelDustVulcan")) as GameObject;
                 }
 
 				try
                 {
-					wheelFL.dustParticleSystem = temp.GetComponent<ParticleSystem>();
+					wheelFL.dustParticleSystem = wheelDust.GetComponent<ParticleSystem>();
 					wheelFL.dustParticleSystem.transform.parent = wheelsTransform.transform;
 					wheelFL.dustParticleSystem.transform.localPosition = new Vector3(wheelFL.transform.localPosition.x,0,wheelFL.transform.localPosition.z);
 				}
@@ -112,23 +112,23 @@ public abstract class WheelCar : GenericCar
 				wheelFR = new Wheel();
 				wheelFR.transform  = wheelsTransform.GetChild(i);
 
-				GameObject temp = null;
+				GameObject wheelDust = null;
 				if(desertDust != null)
 				{
-					temp = Instantiate(Resources.Load("Particles/WheelDustDesert")) as GameObject;
+					wheelDust = Instantiate(Resources.Load("Particles/WheelDustDesert")) as GameObject;
 				}
 				if(forestDust != null)
                 {
-					temp = Instantiate(Resources.Load("Particles/WheelDustForest")) as GameObject;
+					wheelDust = Instantiate(Resources.Load("Particles/WheelDustForest")) as GameObject;
                 }
 				if(vulcanDust != null)
                 {
-					temp = Instantiate(Resources.Load("Particles/WheelDustVulcan")) as GameObject;
+					wheelDust = Instantiate(Resources.Load("Particles/WheelDustVulcan")) as GameObject;
                 }
 
 				try
                 {
-					wheelFR.dustParticleSystem = temp.GetComponent<ParticleSystem>();
+					wheelFR.dustParticleSystem = wheelDust.GetComponent<ParticleSystem>();
 					wheelFR.dustParticleSystem.transform.parent = wheelsTransform.transform;
 					wheelFR.dustParticleSystem.transform.localPosition = new Vector3(wheelFR.transform.localPosition.x,0,wheelFR.transform.localPosition.z);
 
@@ -144,23 +144,23 @@ public abstract class WheelCar : GenericCar
 				wheelRL = new Wheel();
 				wheelRL.transform  = wheelsTransform.GetChild(i);
 
-				GameObject temp = null;
+				GameObject wheelDust = null;
 				if(desertDust != null)
 				{
-					temp = Instantiate(Resources.Load("Particles/WheelDustDesert")) as GameObject;
+					wheelDust = Instantiate(Resources.Load("Particles/WheelDustDesert")) as GameObject;
 				}
 				if(forestDust != null)
                 {
-					temp = Instantiate(Resources.Load("Particles/WheelDustForest")) as GameObject;
+					wheelDust = Instantiate(Resources.Load("Particles/WheelDustForest")) as GameObject;
                 }
 				if(vulcanDust != null)
                 {
-					temp = Instantiate(Resources.Load("Particles/WheelDustVulcan")) as GameObject;
+					wheelDust = Instantiate(Resources.Load("Particles/WheelDustVulcan")) as GameObject;
                 }
 
 				try
                 {
-					wheelRL.dustParticleSystem = temp.GetComponent<ParticleSystem>();
+					wheelRL.dustParticleSystem = wheelDust.GetComponent<ParticleSystem>();
 					wheelRL.dustParticleSystem.transform.parent = wheelsTransform.transform;
 					wheelRL.dustParticleSystem.transform.localPosition = new Vector3(wheelRL.transform.localPosition.x,0,wheelRL.transform.localPosition.z);
 				}
@@ -175,24 +175,24 @@ public abstract class WheelCar : GenericCar
 				wheelRR = new Wheel();
 				wheelRR.transform  = wheelsTransform.GetChild(i);
 
-				GameObject temp = null;
+				GameObject wheelDust = null;
 
 				if(desertDust != null)
 				{
-					temp = Instantiate(Resources.Load("Particles/WheelDustDesert")) as GameObject;
+					wheelDust = Instantiate(Resources.Load("Particles/WheelDustDesert")) as GameObject;
 				}
 				if(forestDust != null)
                 {
-					temp = Instantiate(Resources.Load("Particles/WheelDustForest")) as GameObject;
+					wheelDust = Instantiate(Resources.Load("Particles/WheelDustForest")) as GameObject;
                 }
 				if(vulcanDust != null)
                 {
-					temp = Instantiate(Resources.Load("Particles/WheelDustVulcan")) as GameObject;
+					wheelDust = Instantiate(Resources.Load("Particles/WheelDustVulcan")) as GameObject;
                 }
 
 				try
                 {
-					wheelRR.dustParticleSystem = temp.GetComponent<ParticleSystem>();
+					wheelRR.dustParticleSystem = wheelDust.GetComponent<ParticleSystem>();
 					wheelRR.dustParticleSystem.transform.parent = wheelsTransform.transform;
 					wheelRR.dustParticleSystem.transform.localPosition = new Vector3(wheelRR.transform.localPosition.x,0,wheelRR.transform.localPosition.z);
 				}
@@ -382,18 +382,18 @@ public abstract class WheelCar : GenericCar
 	void CheckForFlips()
 	{
 		Vector3 dif = transform.position - pctRef.position;
-		float dot = Mathf.Atan2(dif.z,dif.y) * 180 / Mathf.PI;
-		if(dot < 0) 
+		float angle = Mathf.Atan2(dif.z,dif.y) * 180 / Mathf.PI;
+		if(angle < 0) 
 		{
-			dot += 360;  
+			angle += 360;  
 		}
 
-		if(dot>210 && dot < 220 )
+		if(angle>210 && angle < 220 )
 		{
 			flip = true;
 		}
 
-		if(dot>320 && flip)
+		if(angle>320 && flip)
 		{
 			flip = false;
 			print ("Front FLIP");
@@ -401,7 +401,7 @@ public abstract class WheelCar : GenericCar
 			LevelController.xpLocal += 150;
 		}
 		
-		if(dot<30 && flip)
+		if(angle<30 && flip)
 		{
 			flip = false;
 			print ("Back FLIP");
