@@ -293,11 +293,11 @@ public class InGameInterfaceView : GenericInterfaceView
 			
 		}
 		if (GameManager.buttonIndex >= 0 && GameManager.buttonIndex < boxButtonList.Count) {
-			Transform SelectItem = boxButtonList [GameManager.buttonIndex];
+			Transform selectedButton = boxButtonList [GameManager.buttonIndex];
 			if (GameManager.buttonIndex == 0) {
-				inGameInterfaceController.SelectItem.position = SelectItem.position + new Vector3 (0.03f, -0.01f, 0);
+				inGameInterfaceController.SelectItem.position = selectedButton.position + new Vector3 (0.03f, -0.01f, 0);
 			} else {
-				iTween.MoveTo (inGameInterfaceController.SelectItem.gameObject, SelectItem.position + new Vector3 (0.03f, -0.01f, 0), 0.1f);
+				iTween.MoveTo (inGameInterfaceController.SelectItem.gameObject, selectedButton.position + new Vector3 (0.03f, -0.01f, 0), 0.1f);
 			}
 			
 		}

@@ -192,10 +192,10 @@ public class LevelController : Singleton<LevelController>, ILevelController
     private void UpdateCoinsInLevel()
     {
         var coinsGo = GameObject.FindGameObjectsWithTag("Coins");
-        var gos = GameObject.FindGameObjectsWithTag("TimeBonus");
-        for (var i = 0; i < gos.Length; i++)
+        var timeBonuses = GameObject.FindGameObjectsWithTag("TimeBonus");
+        for (var i = 0; i < timeBonuses.Length; i++)
         {
-            Destroy(gos[i]);
+            Destroy(timeBonuses[i]);
         }
         List<Vector3> remainingCoins = gameStatus.GetCoinsPosition(currentLevelProperties);
 

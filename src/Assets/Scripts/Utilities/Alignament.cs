@@ -45,33 +45,33 @@ public class Alignament : MonoBehaviour
         {
 
             
-            Vector3 newLeftSidePoz = _camera.ScreenToWorldPoint(new Vector3(0, 0, -_camera.transform.position.z));
-            gameObject.transform.position = newLeftSidePoz;
+            Vector3 newPosition = _camera.ScreenToWorldPoint(new Vector3(0, 0, -_camera.transform.position.z));
+            gameObject.transform.position = newPosition;
         }
         if (positon == AlignPosition.BottomRight)
         {
-            Vector3 newLeftSidePoz = _camera.ScreenToWorldPoint(new Vector3(Screen.width, 0, -_camera.transform.position.z));
-            gameObject.transform.position = newLeftSidePoz;
+            Vector3 newPosition = _camera.ScreenToWorldPoint(new Vector3(Screen.width, 0, -_camera.transform.position.z));
+            gameObject.transform.position = newPosition;
         }
         if (positon == AlignPosition.TopLeft)
         {
-            Vector3 newLeftSidePoz = _camera.ScreenToWorldPoint(new Vector3(0, Screen.height, -_camera.transform.position.z));
-            gameObject.transform.position = newLeftSidePoz;
+            Vector3 newPosition = _camera.ScreenToWorldPoint(new Vector3(0, Screen.height, -_camera.transform.position.z));
+            gameObject.transform.position = newPosition;
         }
         if (positon == AlignPosition.MiddleLeft)
         {
-            Vector3 newLeftSidePoz = _camera.ScreenToWorldPoint(new Vector3(0, Screen.height / 2, -_camera.transform.position.z));
-            gameObject.transform.position = newLeftSidePoz;
+            Vector3 newPosition = _camera.ScreenToWorldPoint(new Vector3(0, Screen.height / 2, -_camera.transform.position.z));
+            gameObject.transform.position = newPosition;
         }
         if (positon == AlignPosition.TopRight)
         {
-            Vector3 newLeftSidePoz = _camera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, -_camera.transform.position.z));
-            gameObject.transform.position = newLeftSidePoz;
+            Vector3 newPosition = _camera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, -_camera.transform.position.z));
+            gameObject.transform.position = newPosition;
         }
         if (positon == AlignPosition.MiddleRight)
         {
-            Vector3 newLeftSidePoz = _camera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height / 2, -_camera.transform.position.z));
-            gameObject.transform.position = newLeftSidePoz;
+            Vector3 newPosition = _camera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height / 2, -_camera.transform.position.z));
+            gameObject.transform.position = newPosition;
         }
     }
 
@@ -79,33 +79,33 @@ public class Alignament : MonoBehaviour
     {
         if (positon == AlignPosition.BottomLeft)
         {
-            Vector3 newLeftSidePoz = _camera.ScreenToWorldPoint(new Vector3(0, 0, -_camera.transform.position.z));
-            gameObject.transform.position = newLeftSidePoz;
+            Vector3 newPosition = _camera.ScreenToWorldPoint(new Vector3(0, 0, -_camera.transform.position.z));
+            gameObject.transform.position = newPosition;
         }
         if (positon == AlignPosition.BottomRight)
         {
-            Vector3 newLeftSidePoz = _camera.ScreenToWorldPoint(new Vector3(resolution.x, 0, -_camera.transform.position.z));
-            gameObject.transform.position = newLeftSidePoz;
+            Vector3 newPosition = _camera.ScreenToWorldPoint(new Vector3(resolution.x, 0, -_camera.transform.position.z));
+            gameObject.transform.position = newPosition;
         }
         if (positon == AlignPosition.TopLeft)
         {
-            Vector3 newLeftSidePoz = _camera.ScreenToWorldPoint(new Vector3(0, resolution.y, -_camera.transform.position.z));
-            gameObject.transform.position = newLeftSidePoz;
+            Vector3 newPosition = _camera.ScreenToWorldPoint(new Vector3(0, resolution.y, -_camera.transform.position.z));
+            gameObject.transform.position = newPosition;
         }
         if (positon == AlignPosition.MiddleLeft)
         {
-            Vector3 newLeftSidePoz = _camera.ScreenToWorldPoint(new Vector3(0, resolution.y / 2, -_camera.transform.position.z));
-            gameObject.transform.position = newLeftSidePoz;
+            Vector3 newPosition = _camera.ScreenToWorldPoint(new Vector3(0, resolution.y / 2, -_camera.transform.position.z));
+            gameObject.transform.position = newPosition;
         }
         if (positon == AlignPosition.TopRight)
         {
-            Vector3 newLeftSidePoz = _camera.ScreenToWorldPoint(new Vector3(resolution.x, resolution.y, -_camera.transform.position.z));
-            gameObject.transform.position = newLeftSidePoz;
+            Vector3 newPosition = _camera.ScreenToWorldPoint(new Vector3(resolution.x, resolution.y, -_camera.transform.position.z));
+            gameObject.transform.position = newPosition;
         }
         if (positon == AlignPosition.MiddleRight)
         {
-            Vector3 newLeftSidePoz = _camera.ScreenToWorldPoint(new Vector3(resolution.x, resolution.y / 2, -_camera.transform.position.z));
-            gameObject.transform.position = newLeftSidePoz;
+            Vector3 newPosition = _camera.ScreenToWorldPoint(new Vector3(resolution.x, resolution.y / 2, -_camera.transform.position.z));
+            gameObject.transform.position = newPosition;
         }
     }
 }
