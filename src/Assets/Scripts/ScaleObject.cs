@@ -9,7 +9,7 @@ public class ScaleObject : MonoBehaviour
     public ScaleType scaleType;
 
     // Reference ratio the screen aspect is multiplied with
-    private float dim2;
+    private float referenceRatio;
 
     private void Start()
     {
@@ -17,14 +17,14 @@ public class ScaleObject : MonoBehaviour
 
         if (Screen.width > Screen.height)
         {
-            dim2 = (9f / 16f);
+            referenceRatio = (9f / 16f);
         }
         else
         {
-            dim2 = (16f / 9f);
+            referenceRatio = (16f / 9f);
         }
 
-        float newDim = aspect * dim2;
+        float newDim = aspect * referenceRatio;
 
         if (scaleType == ScaleType.Horizontal)
         {
@@ -46,14 +46,14 @@ public class ScaleObject : MonoBehaviour
 
         if (Screen.width > Screen.height)
         {
-            dim2 = (9f / 16f);
+            referenceRatio = (9f / 16f);
         }
         else
         {
-            dim2 = (16f / 9f);
+            referenceRatio = (16f / 9f);
         }
 
-        float newDim = aspect * dim2;
+        float newDim = aspect * referenceRatio;
 
         if (scaleType == ScaleType.Horizontal)
         {

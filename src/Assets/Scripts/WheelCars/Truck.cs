@@ -7,7 +7,7 @@ public class Truck : WheelCar
 	float[] accelerationArray;
 	float [] maxRPMArray;
 
-	Transform rayCastDamageDestination1;
+	Transform rayCastDamageDestination;
 	IntitializeWheels initializeWheels;
 	Transform collidersForCar;
 	ITweenAnimation tween;
@@ -49,12 +49,12 @@ public class Truck : WheelCar
 	public override void SetDamagePoint ()
 	{
 		base.SetDamagePoint ();
-		rayCastDamageDestination1 = transform.FindChild ("RayCastDamageDestination");
-		for(int i =0 ;i < rayCastDamageDestination1.childCount ; i++){
-			if(rayCastDamageDestination1.GetChild (i).name.Contains("Normal")){
-				rayCastDamageDestination1.GetChild (i).transform.gameObject.SetActive(true);
+		rayCastDamageDestination = transform.FindChild ("RayCastDamageDestination");
+		for(int i =0 ;i < rayCastDamageDestination.childCount ; i++){
+			if(rayCastDamageDestination.GetChild (i).name.Contains("Normal")){
+				rayCastDamageDestination.GetChild (i).transform.gameObject.SetActive(true);
 			}else {
-				rayCastDamageDestination1.GetChild (i).transform.gameObject.SetActive(false);
+				rayCastDamageDestination.GetChild (i).transform.gameObject.SetActive(false);
 			}
 		}
 		
