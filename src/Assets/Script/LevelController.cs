@@ -535,7 +535,7 @@ public class LevelController : Singleton<LevelController>, ILevelController
 
         if (!gameStatus.LevelIsDone(currentLevelProperties))
         {
-            GA.API.Design.NewEvent("Replays:" + Application.loadedLevelName, (float)gameStatus.GetNumberOfReplays());
+            GA.API.Design.NewEvent("Replays:" + Application.loadedLevelName, gameStatus.GetNumberOfReplays());
         }
 
         if (averageFPS < 10)

@@ -42,22 +42,22 @@ public class CarScriptsManager : MonoBehaviour
 			yield return null;
 		}
 
-		findTargetGun  = transform.FindChild("FindTargetGun") as Transform;
+		findTargetGun  = transform.FindChild("FindTargetGun");
 		
 		while (findTargetGun == null) 
 		{
-			findTargetGun  = transform.FindChild("FindTargetGun") as Transform;
+			findTargetGun  = transform.FindChild("FindTargetGun");
 
 			Debug.LogError("findTargetGun Not Found");
 
 			yield return null;
 		}
 
-		findTargetDrill  = transform.FindChild("FindTargetDrill") as Transform;
+		findTargetDrill  = transform.FindChild("FindTargetDrill");
 		
 		while (findTargetDrill == null) 
 		{
-			findTargetDrill  = transform.FindChild("FindTargetDrill") as Transform;
+			findTargetDrill  = transform.FindChild("FindTargetDrill");
 
 			Debug.LogError("findTargetDrill Not Found");
 

@@ -147,8 +147,7 @@ public class TransformController : MonoBehaviour
 		}
 		if(disableTransform)
 		{
-			GameObject needDeactivate = possibleTransforms[activeAnimator].gameObject;
-			needDeactivate.name += "_old";
+			possibleTransforms[activeAnimator].gameObject.name += "_old";
 		}
 		activeAnimator = carTransform;
 		requestAnimChange = true;
