@@ -151,14 +151,14 @@ public class StoryTellingPopup : GenericPopup
         Singleton<GameManager>.Instance.joyHand.gameObject.SetActive(true);
         if (GameManager.buttonIndex >= 0 && GameManager.buttonIndex < GameManager.boxButtonList.Count)
         {
-            Transform t1 = GameManager.boxButtonList[GameManager.buttonIndex];
+            Transform selectedButton = GameManager.boxButtonList[GameManager.buttonIndex];
             if (GameManager.buttonIndex == 1)
             {
-                Singleton<GameManager>.Instance.joyHand.transform.position = t1.position + new Vector3(-0.1f, 0.12f, 0.0f);
+                Singleton<GameManager>.Instance.joyHand.transform.position = selectedButton.position + new Vector3(-0.1f, 0.12f, 0.0f);
             }
             else
             {
-                Singleton<GameManager>.Instance.joyHand.transform.position = t1.position + new Vector3(-0.1f, 0.12f, 0);
+                Singleton<GameManager>.Instance.joyHand.transform.position = selectedButton.position + new Vector3(-0.1f, 0.12f, 0);
             }
         }
     }

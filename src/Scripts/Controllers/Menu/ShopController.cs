@@ -103,11 +103,11 @@ public class ShopController : GenericMenuInterfaceController
 		Btn_Buy3 = transform.Find("AlignCenter/CenterElements/ToSlide/Page_0/Pack3");
 		Btn_Buy4 = transform.Find("AlignCenter/CenterElements/ToSlide/Page_0/Pack4");
 
-		Transform tmp = GameObject.Find("Upgrades2_Menu(Clone)/CenterElements").transform;
-		Btn_Upgrade = tmp.Find("UpgradeSecondUpgrades");
-		Btn_Color = tmp.Find("Skins_Button");
-		Btn_Shop = tmp.Find("Store_Button");
-		Btn_Next = tmp.Find("NextSecondUpgrades");
+		Transform holder = GameObject.Find("Upgrades2_Menu(Clone)/CenterElements").transform;
+		Btn_Upgrade = holder.Find("UpgradeSecondUpgrades");
+		Btn_Color = holder.Find("Skins_Button");
+		Btn_Shop = holder.Find("Store_Button");
+		Btn_Next = holder.Find("NextSecondUpgrades");
 
 
 		GameManager.Instance.joyHand = Instantiate(GameManager.Instance.joyHandPre) as GameObject;
@@ -600,11 +600,11 @@ public class ShopController : GenericMenuInterfaceController
 	{
 		GameManager.Instance.joyHand.gameObject.SetActive(true);
 		if(GameManager.buttonIndex < 0 || GameManager.buttonIndex >= GameManager.boxButtonList.Count) return ;
-		Transform tmpTransform = GameManager.boxButtonList[GameManager.buttonIndex]; 
+		Transform selectedButton = GameManager.boxButtonList[GameManager.buttonIndex]; 
 		if(GameManager.buttonIndex == 1){
-			GameManager.Instance.joyHand.transform.position = tmpTransform.position + new Vector3(0f,0f,0f);
+			GameManager.Instance.joyHand.transform.position = selectedButton.position + new Vector3(0f,0f,0f);
 		}else{
-			GameManager.Instance.joyHand.transform.position = tmpTransform.position + new Vector3(0f,0f,0f);
+			GameManager.Instance.joyHand.transform.position = selectedButton.position + new Vector3(0f,0f,0f);
 		}
 	}
 	

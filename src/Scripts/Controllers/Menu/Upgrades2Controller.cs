@@ -319,20 +319,20 @@ public class Upgrades2Controller : GenericMenuInterfaceController
 		// Pretul va fi recitit in upgradePrice
         upgradePrice = gameStatus.getUpgradePrice(MenuCarTransformManager.currentTransform, this.currentUpgrade, this.currentColor);
 
-        string name2=gameStatus.GetUpgradeText(MenuCarTransformManager.currentTransform, this.currentUpgrade, this.currentColor);
+        string upgradeName=gameStatus.GetUpgradeText(MenuCarTransformManager.currentTransform, this.currentUpgrade, this.currentColor);
 
 
 		if (upgradePrice > gameStatus.GetTotalCoins())
         {
 			// Jucatorul nu are atatia bani cat costa upgrade-ul, deci instantiez cu store
-            buyConfirmation.AddComponent<UpgradesConfirmation>().InstantiateConfirmationPrefab(upgradePrice.ToString(), name2, true);
+            buyConfirmation.AddComponent<UpgradesConfirmation>().InstantiateConfirmationPrefab(upgradePrice.ToString(), upgradeName, true);
             Btn_Buy = GameObject.Find("Upgrades2_Preview(Clone)/AlignRight/RightSide/Buy").transform;
             isBuyShop = true;
         }
 		else
         {
 			// Jucatorul are destui bani
-            buyConfirmation.AddComponent<UpgradesConfirmation>().InstantiateConfirmationPrefab(upgradePrice.ToString(), name2, false);
+            buyConfirmation.AddComponent<UpgradesConfirmation>().InstantiateConfirmationPrefab(upgradePrice.ToString(), upgradeName, false);
             Btn_Buy = GameObject.Find("Upgrades2_Preview(Clone)/AlignRight/RightSide/Buy").transform;
             isBuyShop = false;
         }

@@ -16,10 +16,10 @@ public class UpgradesConfirmation : MonoBehaviour {
 
 	private IEnumerator Initialize(string price,string name,bool showShop){
 		
-		GameObject temp = GameObject.Find("PriceNumberText");
+		GameObject priceNumberObject = GameObject.Find("PriceNumberText");
 		
-		while(temp == null){
-			temp = GameObject.Find("PriceNumberText");
+		while(priceNumberObject == null){
+			priceNumberObject = GameObject.Find("PriceNumberText");
 			yield return null;
 		}
 		
@@ -47,7 +47,7 @@ public class UpgradesConfirmation : MonoBehaviour {
 			textmanager.GetTextToMatchCollider(TextIds.buy_id.ToString(),buyButtonText);
 		}
 
-		priceNumberText = temp.GetComponent<TextMesh>();
+		priceNumberText = priceNumberObject.GetComponent<TextMesh>();
 		
 		if(price == "-1"){
 			

@@ -118,8 +118,8 @@ public class TitleScreenView : GenericMenuInterfaceView {
         Singleton<GameManager>.Instance.joyHand.gameObject.SetActive(true);
         if (GameManager.buttonIndex >= 0 && GameManager.buttonIndex < GameManager.boxButtonList.Count)
         {
-            Transform b = GameManager.boxButtonList[GameManager.buttonIndex];
-            Singleton<GameManager>.Instance.joyHand.transform.position = b.position + new Vector3(0, 0, 0);
+            Transform selectedButton = GameManager.boxButtonList[GameManager.buttonIndex];
+            Singleton<GameManager>.Instance.joyHand.transform.position = selectedButton.position + new Vector3(0, 0, 0);
         }
     }
     public void JoyHandOK(bool isBack = false)

@@ -157,19 +157,19 @@ public class Upgrades1View : GenericMenuInterfaceView {
         Singleton<GameManager>.Instance.joyHand.gameObject.SetActive(true);
         if (GameManager.buttonIndex >= 0 && GameManager.buttonIndex < GameManager.boxButtonList.Count)
         {
-            Transform b = GameManager.boxButtonList[GameManager.buttonIndex];
+            Transform selectedButton = GameManager.boxButtonList[GameManager.buttonIndex];
             if (GameManager.buttonIndex == 2)
             {
-                Singleton<GameManager>.Instance.joyHand.transform.position = b.position + new Vector3(-0.6f, 0.2f, 0);
+                Singleton<GameManager>.Instance.joyHand.transform.position = selectedButton.position + new Vector3(-0.6f, 0.2f, 0);
             }
             else if (GameManager.buttonIndex == 1)
             {
-                Singleton<GameManager>.Instance.joyHand.transform.position = b.position + new Vector3(0.1f, 0.16f, 0);
+                Singleton<GameManager>.Instance.joyHand.transform.position = selectedButton.position + new Vector3(0.1f, 0.16f, 0);
 
             }
             else
             {
-                Singleton<GameManager>.Instance.joyHand.transform.position = b.position + new Vector3(0, 0, 0);
+                Singleton<GameManager>.Instance.joyHand.transform.position = selectedButton.position + new Vector3(0, 0, 0);
 
             }
         }
