@@ -22,15 +22,15 @@ public class ReplayBonusManager {
 			return consecutiveDays.ToString();
 		}
 
-		DateTime oldDate = DateTime.Now;   // Get current time
+		DateTime currentDate = DateTime.Now;   // Get current time
 
-		long temp = Convert.ToInt64(PlayerPrefs.GetString("sysString"));   // Get old time 
+		long savedTimeBinary = Convert.ToInt64(PlayerPrefs.GetString("sysString"));   // Get old time 
 
 		// Convert old time from binary to DateTime variable
-		DateTime newDate = DateTime.FromBinary(temp);
+		DateTime savedDate = DateTime.FromBinary(savedTimeBinary);
 
 		// subtract old time from current time to get time difference and save it as a timespan atribute
-		TimeSpan difference = oldDate.Subtract(newDate);
+		TimeSpan difference = currentDate.Subtract(savedDate);
 
 		if (PlayerPrefs.HasKey("consecutiveDays")) 
 		{
@@ -52,8 +52,8 @@ public class ReplayBonusManager {
             return consecutiveDays.ToString();
         }
 
-		newDate = newDate.AddHours(24);
-		difference = newDate.Subtract(oldDate);
+		savedDate = savedDate.AddHours(24);
+		difference = savedDate.Subtract(currentDate);
 		string timeLeft = string.Format("{0:D2}:{1:D2}:{2:D2}", difference.Hours, difference.Minutes, difference.Seconds);
         return timeLeft;
 	}
@@ -73,16 +73,16 @@ public class ReplayBonusManager {
 			return true;
 		}
 
-		DateTime oldDate = System.DateTime.Now;   // Get current time
+		DateTime currentDate = System.DateTime.Now;   // Get current time
 
-		long temp = Convert.ToInt64(PlayerPrefs.GetString(saveName.ToString()));   // Get old time 
+		long savedTimeBinary = Convert.ToInt64(PlayerPrefs.GetString(saveName.ToString()));   // Get old time 
 
 
 		// Convert old time from binary to DateTime variable
-		DateTime newDate = System.DateTime.FromBinary(temp);
+		DateTime savedDate = System.DateTime.FromBinary(savedTimeBinary);
 
 		// subtract old time from current time to get time difference and save it as a timespan atribute
-		TimeSpan difference = oldDate.Subtract(newDate);
+		TimeSpan difference = currentDate.Subtract(savedDate);
 
 		if (difference.TotalHours >= hours)
 		{
@@ -90,7 +90,7 @@ public class ReplayBonusManager {
 		}
 		else
 		{
-			difference = newDate.AddHours(hours).Subtract(oldDate);
+			difference = savedDate.AddHours(hours).Subtract(currentDate);
 			timeToWait = string.Format("{0:D2}:{1:D2}:{2:D2}", difference.Hours, difference.Minutes, difference.Seconds);
 			return false;
 		}
