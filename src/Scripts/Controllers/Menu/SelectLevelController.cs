@@ -209,7 +209,7 @@ public class SelectLevelController : GenericMenuInterfaceController
             currentWorld = currentLevelPropetries.currentWorld;
             currentLevel = currentLevelPropetries.currentLevel+1;
             CheckWorldStatus();
-            RotateRight(platform2ToRotate, (float)currentWorld * angleWorld);
+            RotateRight(platform2ToRotate, currentWorld * angleWorld);
             StartCoroutine(InitBoxButtonList2());
 			
         }
@@ -230,7 +230,7 @@ public class SelectLevelController : GenericMenuInterfaceController
             step[(int)ActiveStep.pack] = true;
             step[(int)ActiveStep.world] = false;
             step[(int)ActiveStep.level] = false;
-            RotateRight(platform1ToRotate, (float)currentPack * anglePack);
+            RotateRight(platform1ToRotate, currentPack * anglePack);
             StartCoroutine(InitBoxButtonList1());
 			
         }
@@ -461,12 +461,12 @@ public class SelectLevelController : GenericMenuInterfaceController
                 if (step[(int)ActiveStep.pack])
                 {
                     GetPlatform1ToRotate();
-                    RotateRight(platform1ToRotate, (float)anglePack);
+                    RotateRight(platform1ToRotate, anglePack);
                 }
                 if (step[(int)ActiveStep.world])
                 {
                     GetPlatform2ToRotate();
-                    RotateRight(platform2ToRotate, (float)angleWorld);
+                    RotateRight(platform2ToRotate, angleWorld);
                 }
 
                 isSlide = false;
@@ -477,12 +477,12 @@ public class SelectLevelController : GenericMenuInterfaceController
                 if (step[(int)ActiveStep.pack])
                 {
                     GetPlatform1ToRotate();
-                    RotateLeft(platform1ToRotate, (float)anglePack);
+                    RotateLeft(platform1ToRotate, anglePack);
                 }
                 if (step[(int)ActiveStep.world])
                 {
                     GetPlatform2ToRotate();
-                    RotateLeft(platform2ToRotate, (float)angleWorld);
+                    RotateLeft(platform2ToRotate, angleWorld);
                 }
 
 
@@ -531,10 +531,10 @@ public class SelectLevelController : GenericMenuInterfaceController
                 roundPlatformAnimator.SetTrigger(AnimTriggers.Play.ToString());
                 DisableSelectLevelController();
                 gameStatus.showPack = false;
-                GameStatus.currentLevel = "Pack" + (Convert.ToInt32(currentPack) - 1) + "_World" + (Convert.ToInt32(currentWorld) - 1) + "_Level" + (Convert.ToInt32(currentLevel) - 1);
+                GameStatus.currentLevel = "Pack" + (currentPack - 1) + "_World" + (currentWorld - 1) + "_Level" + (currentLevel - 1);
                 inputManager.onButtonUp -= ReleaseTouch;
-                LoadNewScene("Pack" + (Convert.ToInt32(currentPack) - 1) + "_World" + (Convert.ToInt32(currentWorld) - 1) + "_Level" + (Convert.ToInt32(currentLevel) - 1), true, LoadingDirection.Default);
-                gameStatus.SetCurrentLevel(Convert.ToInt32(currentPack) - 1, Convert.ToInt32(currentWorld) - 1, Convert.ToInt32(currentLevel) - 1);
+                LoadNewScene("Pack" + (currentPack - 1) + "_World" + (currentWorld - 1) + "_Level" + (currentLevel - 1), true, LoadingDirection.Default);
+                gameStatus.SetCurrentLevel(currentPack - 1, currentWorld - 1, currentLevel - 1);
             }
         }        
     }
@@ -548,7 +548,7 @@ public class SelectLevelController : GenericMenuInterfaceController
         }
 
         platform2ToRotate.transform.localEulerAngles = Vector3.zero;
-        RotateRight(platform2ToRotate, (float)currentWorld * angleWorld);
+        RotateRight(platform2ToRotate, currentWorld * angleWorld);
     }
     private IEnumerator InitialRotateWorld2()
     {
@@ -571,7 +571,7 @@ public class SelectLevelController : GenericMenuInterfaceController
 
         Debug.Log(string.Format("rotateto:{0}", currentWorld));
         yield return new WaitForSeconds(0.4f);
-        tween.MakeTween(MoveTween.RotateBy, platform2ToRotate, 0f, (float)(currentWorld - 1) * angleWorld, 0f, 0.3f, iTween.EaseType.linear, false, "TweenComplete", gameObject, 0.0f, string.Empty);
+        tween.MakeTween(MoveTween.RotateBy, platform2ToRotate, 0f, (currentWorld - 1) * angleWorld, 0f, 0.3f, iTween.EaseType.linear, false, "TweenComplete", gameObject, 0.0f, string.Empty);
 
         if (step[(int)ActiveStep.world])
         {
@@ -607,7 +607,7 @@ public class SelectLevelController : GenericMenuInterfaceController
         platform1ToRotate.transform.localEulerAngles = Vector3.zero;
         currentPack = 0;
         gameStatus.showPack = true;
-        RotateRight(platform1ToRotate, (float)currentPack * angleWorld);
+        RotateRight(platform1ToRotate, currentPack * angleWorld);
     }
     /// <summary>
     /// Rotates the slides.
@@ -620,12 +620,12 @@ public class SelectLevelController : GenericMenuInterfaceController
             if (step[(int)ActiveStep.pack])
             {
                 GetPlatform1ToRotate();
-                RotateLeft(platform1ToRotate, (float)anglePack);
+                RotateLeft(platform1ToRotate, anglePack);
             }
             if (step[(int)ActiveStep.world])
             {
                 GetPlatform2ToRotate();
-                RotateLeft(platform2ToRotate, (float)angleWorld);
+                RotateLeft(platform2ToRotate, angleWorld);
             }
         }
 
@@ -634,12 +634,12 @@ public class SelectLevelController : GenericMenuInterfaceController
             if (step[(int)ActiveStep.pack])
             {
                 GetPlatform1ToRotate();
-                RotateRight(platform1ToRotate, (float)anglePack);
+                RotateRight(platform1ToRotate, anglePack);
             }
             if (step[(int)ActiveStep.world])
             {
                 GetPlatform2ToRotate();
-                RotateRight(platform2ToRotate, (float)angleWorld);
+                RotateRight(platform2ToRotate, angleWorld);
             }
         }
     }
@@ -1412,13 +1412,13 @@ public class SelectLevelController : GenericMenuInterfaceController
 			roundPlatformAnimator.SetTrigger(AnimTriggers.Play.ToString());
 			DisableSelectLevelController();
 			gameStatus.showPack = false;
-			GameStatus.currentLevel = "Pack" + (Convert.ToInt32(currentPack) - 1) + "_World" + (Convert.ToInt32(currentWorld) - 1) + "_Level" + (Convert.ToInt32(currentLevel) - 1);
+			GameStatus.currentLevel = "Pack" + (currentPack - 1) + "_World" + (currentWorld - 1) + "_Level" + (currentLevel - 1);
 			inputManager.onButtonUp -= ReleaseTouch;
-			LoadNewScene("Pack" + (Convert.ToInt32(currentPack) - 1) + "_World" + (Convert.ToInt32(currentWorld) - 1) + "_Level" + (Convert.ToInt32(currentLevel) - 1), true, LoadingDirection.Default);
+			LoadNewScene("Pack" + (currentPack - 1) + "_World" + (currentWorld - 1) + "_Level" + (currentLevel - 1), true, LoadingDirection.Default);
 			
-			Debug.Log("asta load Pack" + (Convert.ToInt32(currentPack) - 1) + "_World" + (Convert.ToInt32(currentWorld) - 1) + "_Level" + (Convert.ToInt32(currentLevel) - 1));
+			Debug.Log("asta load Pack" + (currentPack - 1) + "_World" + (currentWorld - 1) + "_Level" + (currentLevel - 1));
 			
-			gameStatus.SetCurrentLevel(Convert.ToInt32(currentPack) - 1, Convert.ToInt32(currentWorld) - 1, Convert.ToInt32(currentLevel) - 1);
+			gameStatus.SetCurrentLevel(currentPack - 1, currentWorld - 1, currentLevel - 1);
 
 			//友盟统计战斗数量开始
 			int umengCounter = 0;
@@ -1534,11 +1534,11 @@ public class SelectLevelController : GenericMenuInterfaceController
 					roundPlatformAnimator.SetTrigger(AnimTriggers.Play.ToString());
 					DisableSelectLevelController();
 					gameStatus.showPack = false;
-					GameStatus.currentLevel = "Pack" + (Convert.ToInt32(currentPack) - 1) + "_World" + (Convert.ToInt32(currentWorld) - 1) + "_Level" + (Convert.ToInt32(currentLevel) - 1);
+					GameStatus.currentLevel = "Pack" + (currentPack - 1) + "_World" + (currentWorld - 1) + "_Level" + (currentLevel - 1);
 					inputManager.onButtonUp -= ReleaseTouch;
-					LoadNewScene("Pack" + (Convert.ToInt32(currentPack) - 1) + "_World" + (Convert.ToInt32(currentWorld) - 1) + "_Level" + (Convert.ToInt32(currentLevel) - 1), true, LoadingDirection.Default);
+					LoadNewScene("Pack" + (currentPack - 1) + "_World" + (currentWorld - 1) + "_Level" + (currentLevel - 1), true, LoadingDirection.Default);
 					
-					gameStatus.SetCurrentLevel(Convert.ToInt32(currentPack) - 1, Convert.ToInt32(currentWorld) - 1, Convert.ToInt32(currentLevel) - 1);
+					gameStatus.SetCurrentLevel(currentPack - 1, currentWorld - 1, currentLevel - 1);
 
 					//友盟统计战斗数量开始
 					int umengCounter = 0;

@@ -183,52 +183,52 @@ public class UpgradesPrefabManager : MonoBehaviour {
 		case 0:
 			if(!lockUpgrade1.activeInHierarchy)
 			{
-				key = "First" + currentCar + (int)1;
+				key = "First" + currentCar + 1;
 				gaID = 97;
 			}
 
 			if(!lockUpgrade2.activeInHierarchy)
 			{
-				key = "First" + currentCar + (int)2;
+				key = "First" + currentCar + 2;
 				gaID = 102;
 			}
 			break;
 		case 1:
 			if(!lockUpgrade1.activeInHierarchy)
 			{
-				key = "First" + currentCar + (int)1;
+				key = "First" + currentCar + 1;
 				gaID = 77;
 			}
 			
 			if(!lockUpgrade2.activeInHierarchy)
 			{
-				key = "First" + currentCar + (int)2;
+				key = "First" + currentCar + 2;
 				gaID = 82;
 			}
 			break;
 		case 2:
 			if(!lockUpgrade1.activeInHierarchy)
 			{
-				key = "First" + currentCar + (int)1;
+				key = "First" + currentCar + 1;
 				gaID = 87;
 			}
 			
 			if(!lockUpgrade2.activeInHierarchy)
 			{
-				key = "First" + currentCar + (int)2;
+				key = "First" + currentCar + 2;
 				gaID = 92;
 			}
 			break;	
 		case 3:
 			if(!lockUpgrade1.activeInHierarchy)
 			{
-				key = "First" + currentCar + (int)1;
+				key = "First" + currentCar + 1;
 				gaID = 107;
 			}
 			
 			if(!lockUpgrade2.activeInHierarchy)
 			{
-				key = "First" + currentCar + (int)2;
+				key = "First" + currentCar + 2;
 				gaID = 112;
 			}
 			break;						
