@@ -80,8 +80,7 @@ public class InfoPopUp : GenericPopup
             ShopController.Instance.InitShop();
             return;
         }
-        int index = GameManager.buttonIndex;
-        if (index == 0)
+        if (GameManager.buttonIndex == 0)
         {
             ClosePopup();
             ShopController.Instance.InitShop();

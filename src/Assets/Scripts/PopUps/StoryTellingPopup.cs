@@ -183,8 +183,7 @@ public class StoryTellingPopup : GenericPopup
             ClosePopup();
             return;
         }
-        int index = GameManager.buttonIndex;
-        if (index == 0)
+        if (GameManager.buttonIndex == 0)
         {
             if (specialSound != null)
             {
