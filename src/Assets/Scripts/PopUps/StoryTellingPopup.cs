@@ -83,7 +83,7 @@ public class StoryTellingPopup : GenericPopup
             voiceOver = SoundNames.VO_Story6;
         }
         //because the voice over is not a game fx
-        if ((int)TextManager.currentLanguage == 0)
+        if (TextManager.currentLanguage == SuportedLanguages.EN)
         {
             specialSound = new SpecialSounds(voiceOver, null);
             Singleton<GameManager>.Instance.GetSoundManager().AddSpecialSound(specialSound, false);

@@ -889,7 +889,7 @@ public class Upgrades2Controller : GenericMenuInterfaceController
 
             MenuCarTransformManager.currentTransform += direction;
 
-            if (MenuCarTransformManager.currentTransform > 3)
+            if (MenuCarTransformManager.currentTransform > (int)CarTransforms.speedster)
             {
                 MenuCarTransformManager.currentTransform = (int)CarTransforms.stock;
             }
