@@ -83,7 +83,7 @@ public class StoryTellingPopup : GenericPopup
             voiceOver = SoundNames.VO_Story6;
         }
         //because the voice over is not a game fx
-        if ((int)TextManager.currentLanguage == 0)
+        if (TextManager.currentLanguage == SuportedLanguages.EN)
         {
             specialSound = new SpecialSounds(voiceOver, null);
             Singleton<GameManager>.Instance.GetSoundManager().AddSpecialSound(specialSound, false);
@@ -151,14 +151,14 @@ public class StoryTellingPopup : GenericPopup
         Singleton<GameManager>.Instance.joyHand.gameObject.SetActive(true);
         if (GameManager.buttonIndex >= 0 && GameManager.buttonIndex < GameManager.boxButtonList.Count)
         {
-            Transform t1 = GameManager.boxButtonList[GameManager.buttonIndex];
+            Transform selectedButton = GameManager.boxButtonList[GameManager.buttonIndex];
             if (GameManager.buttonIndex == 1)
             {
-                Singleton<GameManager>.Instance.joyHand.transform.position = t1.position + new Vector3(-0.1f, 0.12f, 0.0f);
+                Singleton<GameManager>.Instance.joyHand.transform.position = selectedButton.position + new Vector3(-0.1f, 0.12f, 0.0f);
             }
             else
             {
-                Singleton<GameManager>.Instance.joyHand.transform.position = t1.position + new Vector3(-0.1f, 0.12f, 0);
+                Singleton<GameManager>.Instance.joyHand.transform.position = selectedButton.position + new Vector3(-0.1f, 0.12f, 0);
             }
         }
     }
@@ -183,8 +183,7 @@ public class StoryTellingPopup : GenericPopup
             ClosePopup();
             return;
         }
-        int index = GameManager.buttonIndex;
-        if (index == 0)
+        if (GameManager.buttonIndex == 0)
         {
             if (specialSound != null)
             {
